@@ -1,0 +1,17 @@
+using Unity.Burst;
+using Unity.Entities;
+using Unity.Physics;
+
+[BurstCompile]
+public partial struct FreezeRotation : ISystem
+{
+    [BurstCompile]
+    public void OnUpdate(ref SystemState state)
+    {
+        foreach (var (_, physicsMass, entity) in SystemAPI
+                     .Query<RefRO<FreezeRotationTag>, RefRW<Unity.Physics.PhysicsMass>>().WithEntityAccess())
+        {
+            state.EntityManager.SetComponentData(entity, PhysicsMass.CreateKinematic(MassProperties.UnitSphere));
+        }
+    }
+}

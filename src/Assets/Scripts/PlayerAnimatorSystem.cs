@@ -1,0 +1,24 @@
+using UnityEngine;
+using Unity.Burst;
+using Unity.Entities;
+using Unity.NetCode;
+using Unity.Transforms;
+
+[WorldSystemFilter(WorldSystemFilterFlags.ClientSimulation)]
+partial struct PlayerAnimatorSystem : ISystem
+{
+    public void OnCreate(ref SystemState state)
+    {
+        state.RequireForUpdate<ClientPlayerInput>();
+    }
+
+    [BurstCompile]
+    public void OnUpdate(ref SystemState state)
+    {
+        foreach (var (input, animator) in SystemAPI.Query<RefRW<ClientPlayerInput>, UnityEngineComponent<Animator>>().WithNone<GhostOwnerIsLocal>())
+        {
+            animator.Managed.SetFloat("_velocity", input.ValueRO.Move);
+
+        }
+    }
+}
