@@ -16,6 +16,8 @@ namespace Unity.Mathematics
             return MathF.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
         }
 
+        public static float length(float2 v) => MathF.Sqrt(v.x * v.x + v.y * v.y);
+
         public static float3 normalize(float3 v) => v / MathF.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
 
         // Zero when the vector is too short to have a direction.

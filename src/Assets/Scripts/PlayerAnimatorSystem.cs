@@ -17,7 +17,7 @@ partial struct PlayerAnimatorSystem : ISystem
     {
         foreach (var (input, animator) in SystemAPI.Query<RefRW<ClientPlayerInput>, UnityEngineComponent<Animator>>().WithNone<GhostOwnerIsLocal>())
         {
-            animator.Managed.SetFloat("_velocity", input.ValueRO.Move);
+            animator.Value.SetFloat("_velocity", Unity.Mathematics.math.length(input.ValueRO.ClientInput));
 
         }
     }

@@ -9,7 +9,7 @@ using static Unity.Mathematics.math;
 
 [UpdateInGroup(typeof(FixedStepSimulationSystemGroup))]
 [RequireMatchingQueriesForUpdate]
-[WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation)]
+[WorldSystemFilter(WorldSystemFilterFlags.ClientSimulation)]
 
 public partial class MoveSouls : SystemBase
 {

@@ -8,7 +8,7 @@ using Unity.Transforms;
 
 // Lightning storm disaster system
 [BurstCompile]
-[WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation)]
+[WorldSystemFilter(WorldSystemFilterFlags.ClientSimulation)]
 public partial class LightningStormDisasterSystem : SystemBase
 {
     public LightningStormDisasterSystem()
@@ -57,7 +57,7 @@ public partial class LightningStormDisasterSystem : SystemBase
         // Schedule lightning strikes
         foreach((var disasterData, var eventSeed, var entity) in SystemAPI.Query<RefRO<DisasterData>, RefRO<EventSeed>>().WithEntityAccess())
         {
-            if(disasterData.ValueRO.MyDisasterType != DisasterData.DisasterType.LightningStorm)
+            if(disasterData.ValueRO.MyDisasterType != DisasterType.LightningStorm)
             {
                 break;
             }

@@ -77,7 +77,7 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
                 UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(newGroup).Length + 1);
             }
 
-            if (GetComponent<SoulGroupTarget>(oldGroup).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(newGroup).MyTarget))
+            if (GetComponent<SoulGroupTarget>(oldGroup).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(oldGroup).MyTarget))
             {
                 UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(oldGroup).Length + 1);
             }
@@ -145,7 +145,7 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
                 UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(jumpTo).Length + 1);
             }
 
-            if (GetComponent<SoulGroupTarget>(jumpFrom).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(jumpTo).MyTarget))
+            if (GetComponent<SoulGroupTarget>(jumpFrom).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(jumpFrom).MyTarget))
             {
                 UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(jumpFrom).Length + 1);
             }

@@ -66,8 +66,8 @@ public partial class TriggerDisasterClientSystem : SystemBase
             Entity spawnedDisaster = EntityManager.Instantiate(disasterPrefab);
             EntityManager.SetComponentData(spawnedDisaster, new DisasterData
             {
-                DisasterType = startDisasterRequestRpcCommand.ValueRO.DisasterType,
-                DisasterDurationSeconds = startDisasterRequestRpcCommand.ValueRO.DisasterDurationSeconds,
+                MyDisasterType = startDisasterRequestRpcCommand.ValueRO.DisasterType,
+                TimeLastsForSeconds = startDisasterRequestRpcCommand.ValueRO.DisasterDurationSeconds,
                 IsActive = true
             });
 

@@ -5,7 +5,6 @@ using Unity.Entities;
 using Unity.Jobs;
 using Unity.NetCode;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 [BurstCompile]
 [WorldSystemFilter(WorldSystemFilterFlags.ClientSimulation)]
@@ -38,16 +37,22 @@ public partial class SetupPlayerClientSystem : SystemBase {
         ecb.SetName(_cameraPrefabEntity, "Spectator Camera");
 
         // Note that we track ownership using the player's ghost entity, so this makes the camera ours
-        ecb.AddComponent(cameraEntity, new CameraOwner {
-          OwnerPlayerGhostEntity = entity,
+        ecb.AddComponent(cameraEntity, new PlayerCameraFollowTarget {
+          Target = entity,
         });
       }
     }
 
     foreach ((var playerSetupRequired, var soulGroup, var entity) in SystemAPI
                .Query<RefRO<PlayerSetupRequired>, RefRO<PlayerSoulGroup>>()
-               .WithEntityAccess()
-               .WithNone<GhostOwnerIsLocal>()) {
+               .WithEntityAccess()) {
+      // Every player ghost, mine included: its replicated setup becomes its PlayerData, once
+      ecb.AddComponent(entity, new PlayerData {
+        PlayerNumber = playerSetupRequired.ValueRO.PlayerNumber,
+        MyAbility = playerSetupRequired.ValueRO.PlayerAbility,
+        MyColour = playerSetupRequired.ValueRO.PlayerColor,
+      });
+      ecb.RemoveComponent<PlayerSetupRequired>(entity);
     }
 
     if (ecb.ShouldPlayback) {

@@ -1,0 +1,114 @@
+// Types the generated AssemblyTypeRegistry names whose code is not in this source tree.
+
+public struct AbilityPrefabs { }
+public struct ChallengeAuthoring { }
+public struct ChallengeData { }
+public struct ClientPlayerInputAuthoring { }
+public struct ColliderRequiredTag { }
+public struct DestroyVFX { }
+public struct DisasterAuthoring { }
+public struct EntitySpawnerAuthoring { }
+public struct FaceMainCamera { }
+public struct FightMusicManager { }
+public struct GroundAuthoring { }
+public struct GroundTag { }
+public struct Instructions { }
+public struct IsPlayerGrounded { }
+public struct JoinOrCreateLobby { }
+public struct Knockback { }
+public struct LavaFloodDisasterAuthoring { }
+public struct LoadMenu { }
+public struct LobbyManager { }
+public struct LocalPresentationGameObjectPrefab { }
+public struct LocalPresentedEntityAuthoring { }
+public struct LoginPlayer { }
+public struct MainMenuTabs { }
+public struct MenuMusicManager { }
+public struct MeteorImpact { }
+public struct PlayerAuthoring { }
+public struct PlayerCameraAuthoring { }
+public struct PlayerCameraTag { }
+public struct PlayerColliderAuthoring { }
+public struct PoisonFieldAuthoring { }
+public struct PoisonFieldData { }
+public struct PoisonVialAuthoring { }
+public struct PoisonVialImpact { }
+public struct PoisonVialTag { }
+public struct PresentationGameObject { }
+public struct PresentationGameObjectCleanup { }
+public struct PresentationGameObjectDestructionManager { }
+public struct PresentationGameObjectPrefab { }
+public struct PresentedEntityAuthoring { }
+public struct RandomAudioPitchPlayer { }
+public struct SetText { }
+public struct SixShooterTracerAuthoring { }
+public struct SoulAuthoring { }
+public struct SoulDepositAuthoring { }
+public struct SoulDepositTag { }
+public struct SoulGroupAuthoring { }
+public struct SpawnSoulGroupAuthoring { }
+public struct StartChallengeRequestRPC { }
+public struct StartGameManager { }
+public struct TabElement { }
+public struct TornadoDisasterAuthoring { }
+public struct TornadoDisasterData { }
+public struct VFXAuthoring { }
+public struct VFXLifetime { }
+public struct VersionText { }
+
+public class AddScoreClientSystem { }
+public class DestroyOldVFXClientSystem { }
+public class DestroySoulGroupsClientSystem { }
+public class DetectMeteorCollision { }
+public class DetectPlayerGrounded { }
+public class DetectPlayerSoulCollisions { }
+public class DetectSoulDeposit { }
+public class MovePlayerCollider { }
+public class PlayAnnouncementSystem { }
+public class PlayerKnockbackServerSystem { }
+public class SoulPhysicsSystemGroup { }
+public class SpawnGhostProjectileServerSystem { }
+public class SpawnSoulsOverTimeServerSystem { }
+public class SpawnSoulsServerSystem { }
+public class SpawnVFXClientSystem { }
+public class SpawnVFXServerSystem { }
+public class TornadoDisasterSystem { }
+public class TriggerChallengeClientSystem { }
+public class TriggerChallengeServerSystem { }
+public class TriggerDisasterServerSystem { }
+
+public struct AddScoreServerSystem { }
+public struct MovePlayers { }
+public struct PoisonVialSystem { }
+public struct PresentationGameObjectCleanupSystem { }
+public struct PresentationGameObjectSpawnSystem { }
+public struct PresentationGameObjectSyncSystem { }
+public struct SetPlayerNicknameSystem { }
+
+namespace Assembly_CSharp_Generated
+{
+    internal struct Assembly_CSharp_Generated_OrphanSoulsRequestRPCSerializer { }
+    internal struct Assembly_CSharp_Generated_ApplyKnockbackToPlayerRequestRPCSerializer { }
+    internal struct Assembly_CSharp_Generated_DepositSoulsRequestRPCSerializer { }
+    internal struct Assembly_CSharp_Generated_DestroySoulGroupRequestRPCSerializer { }
+    internal struct Assembly_CSharp_Generated_SpawnGhostProjectileCommandRequestSerializer { }
+    internal struct Assembly_CSharp_Generated_SpawnVFXRequestSerializer { }
+    internal struct Assembly_CSharp_Generated_StartChallengeRequestRPCSerializer { }
+    internal struct Assembly_CSharp_Generated_StartDisasterRequestRPCSerializer { }
+    internal struct Assembly_CSharp_Generated_ChangeSoulGroupRequestRPCSerializer { }
+    internal struct Assembly_CSharp_Generated_AddScoreRequestRPCSerializer { }
+    internal struct Assembly_CSharp_Generated_GoInGameRequestRPCSerializer { }
+
+    internal struct Assembly_CSharp_Generated_SpawnSoulsRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_OrphanSoulsRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_ApplyKnockbackToPlayerRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_DepositSoulsRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_DestroySoulGroupRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_SpawnGhostProjectileCommandRequestRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_SpawnVFXRequestRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_StartChallengeRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_StartDisasterRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_ChangeSoulGroupRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_AddScoreRequestRPCRpcCommandRequestSystem { }
+    internal struct Assembly_CSharp_Generated_GoInGameRequestRPCRpcCommandRequestSystem { }
+}
