@@ -152,7 +152,7 @@ namespace Unity.Entities
     }
 
     // Updates its children in order: OrderFirst, the rest, OrderLast; UpdateBefore/UpdateAfter among siblings;
-    // otherwise by type name.
+    // otherwise by type name. As in Unity, a system's exception is logged and the next system still updates.
     public abstract class ComponentSystemGroup : SystemBase
     {
         internal readonly List<SystemState> m_Children = new List<SystemState>();
@@ -160,7 +160,16 @@ namespace Unity.Entities
         protected override void OnUpdate()
         {
             foreach (var child in m_Children)
-                child.Update();
+            {
+                try
+                {
+                    child.Update();
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogError(e);
+                }
+            }
         }
 
         internal void SortSystems()
@@ -191,7 +200,7 @@ namespace Unity.Entities
     public class PresentationSystemGroup : ComponentSystemGroup { }
 
     // Runs once per world update, with the world's delta time.
-    [UpdateInGroup(typeof(SimulationSystemGroup))]
+    [UpdateInGroup(typeof(SimulationSystemGroup), OrderLast = true)]
     public class FixedStepSimulationSystemGroup : ComponentSystemGroup { }
 
     public struct WorldUnmanaged

@@ -205,8 +205,9 @@ namespace Unity.NetCode
         }
     }
 
-    // The input buffer's element of the current tick goes into the input component.
+    // Server: the input buffer's element of the current tick goes into the input component.
     [UpdateInGroup(typeof(CopyCommandBufferToInputSystemGroup), OrderFirst = true)]
+    [WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation)]
     [UpdateBefore(typeof(PredictedFixedStepSimulationSystemGroup))]
     public struct ApplyCurrentInputBufferElementToInputDataSystem<TInputComponentData, TInputHelper> : ISystem
         where TInputComponentData : struct, IInputComponentData

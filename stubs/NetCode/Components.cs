@@ -19,9 +19,11 @@ namespace Unity.NetCode
 
     public struct GhostOwnerIsLocal : IComponentData { }
 
+    // ghostType: which prefab the ghost is an instance of, the same in every world.
     public struct GhostInstance : IComponentData
     {
         public int ghostId;
+        public int ghostType;
     }
 
     public struct SendRpcCommandRequest : IComponentData

@@ -68,7 +68,7 @@ namespace Unity.NetCode
     [UpdateInGroup(typeof(SimulationSystemGroup), OrderLast = true)]
     public partial class RpcCommandRequestSystemGroup : ComponentSystemGroup { }
 
-    // Where the host's RPC delivery is to run: last in the world's update.
+    // Named by the generated registry (CreateAfter); the host delivers RPCs after each world's update.
     [UpdateInGroup(typeof(SimulationSystemGroup), OrderLast = true)]
     [UpdateAfter(typeof(RpcCommandRequestSystemGroup))]
     public struct RpcSystem : ISystem { }
