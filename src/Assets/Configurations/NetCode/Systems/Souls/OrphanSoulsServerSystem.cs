@@ -15,7 +15,6 @@ public partial class OrphanSoulsServerSystem : SystemBase
     NativeQueue<Entity> NewGroupQueue;
     protected override void OnCreate()
     {
-        RequireForUpdate<OrphanSoulsRequestRPC>();
 
         GroupQueue = new NativeQueue<int>(Allocator.Persistent);
         AmountQueue = new NativeQueue<int>(Allocator.Persistent);
