@@ -1,4 +1,5 @@
 // The example's scene, made in code: the prefabs and singletons the game's systems read, a ground box and a soul group spawner.
+using Unity.Collections;
 using Unity.Entities;
 using Unity.Mathematics;
 using Unity.NetCode;
@@ -52,8 +53,11 @@ public static class Scene
         var meteor = Prefab(em, 0);
         em.AddComponentData(meteor, new MeteorData());
         em.AddComponentData(meteor, new PhysicsVelocity());
+        // The lava rises 30 a second to 60; its box (the swap prefab) replaces it once spawned; its spilled souls are plain requests.
+        var lavaBox = Disaster(em, DisasterType.LavaFlood);
+        em.AddComponentData(lavaBox, new LavaFloodDisasterData());
         var lavaFlood = Disaster(em, DisasterType.LavaFlood);
-        em.AddComponentData(lavaFlood, new LavaFloodDisasterData { RisingSpeed = 1f, EndPointZ = 10f, ForceValue = 10, SoulPrefab = soul });
+        em.AddComponentData(lavaFlood, new LavaFloodDisasterData { RisingSpeed = 30f, EndPointZ = 60f, ForceValue = 10, SoulPrefab = Prefab(em, 0), SwapEntityPrefab = lavaBox });
         Singleton(em, new DisasterPrefabs
         {
             LightningStormDisasterPrefabEntity = Disaster(em, DisasterType.LightningStorm),
@@ -62,8 +66,8 @@ public static class Scene
         });
         Singleton(em, new VFXPrefabs
         {
-            HitVFXPrefabEntity = Prefab(em, 0), SixShooterTracerVFXPrefabEntity = Prefab(em, 0),
-            LightningStrikeVFXPrefabEntity = Prefab(em, 0), LightningStrikeIncomingVFXPrefabEntity = Prefab(em, 0),
+            HitVFXPrefabEntity = Vfx(em, client), SixShooterTracerVFXPrefabEntity = Vfx(em, client),
+            LightningStrikeVFXPrefabEntity = Vfx(em, client), LightningStrikeIncomingVFXPrefabEntity = Vfx(em, client),
         });
 
         // The ground, on layer 2, under the whole arena that meteors and lightning aim at.
@@ -71,6 +75,14 @@ public static class Scene
         em.AddComponentData(ground, LocalTransform.FromPosition(float3.zero));
         var groundFilter = new CollisionFilter { BelongsTo = 4u, CollidesWith = ~0u };
         em.AddComponentData(ground, new PhysicsCollider { Value = Unity.Physics.Collider.CreateBox(new float3(50f, 0.5f, 40f), groundFilter) });
+
+        // The souls that the lava spills, per soul group (0..2): a client's account of their parts.
+        if (client)
+        {
+            var souls = em.AddBuffer<SoulBufferElement>(Singleton(em, new TotalPlayerCount()));
+            for (int i = 0; i < 3; i++)
+                souls.Add(new SoulBufferElement { Part = new NativeList<SoulPart>(Allocator.Persistent) });
+        }
 
         var spawner = Singleton(em, new SoulGroupInitialise { SoulAmount = 5 });
         em.AddComponentData(spawner, new LocalToWorld { Value = new float4x4 { c3 = new float4(0f, 1f, 0f, 1f) } });
@@ -83,6 +95,15 @@ public static class Scene
         em.AddComponentData(entity, LocalTransform.FromPosition(float3.zero));
         if (ghostType != 0)
             em.AddComponentData(entity, new GhostInstance { ghostType = ghostType });
+        return entity;
+    }
+
+    // A visual effect: its VisualEffect object only in client worlds.
+    static Entity Vfx(EntityManager em, bool client)
+    {
+        var entity = Prefab(em, 0);
+        if (client)
+            em.AddComponentObject(entity, new VisualEffect());
         return entity;
     }
 
