@@ -17,13 +17,8 @@ public class DisasterJobTests
     const double Tick = 1f / 60f;
 
     // The server's StartDisasterRequestRPC to every client (its sender is not in this source tree).
-    static void StartDisaster(DisasterType type, float seconds)
-    {
-        var em = Server.EntityManager;
-        var rpc = em.CreateEntity();
-        em.AddComponentData(rpc, new StartDisasterRequestRPC { DisasterType = type, DisasterDurationSeconds = seconds });
-        em.AddComponentData(rpc, new SendRpcCommandRequest());
-    }
+    static void StartDisaster(DisasterType type, float seconds) =>
+        Send(Server, new StartDisasterRequestRPC { DisasterType = type, DisasterDurationSeconds = seconds });
 
     // Runs the ticks with Debug.Log and Debug.LogError caught: (log, error log).
     static (string, string) Logged(int ticks)

@@ -29,14 +29,6 @@ public class SoulJobTests
         return Enumerable.Range(0, buffer.Length).Select(i => buffer[i].Soul).ToArray();
     }
 
-    // An RPC sent from that world, as the system that would send it (GAPS B, or the input a job gets) does.
-    static void Send<T>(World w, T rpc) where T : struct, IRpcCommand
-    {
-        var entity = w.EntityManager.CreateEntity();
-        w.EntityManager.AddComponentData(entity, rpc);
-        w.EntityManager.AddComponentData(entity, new SendRpcCommandRequest());
-    }
-
     [Fact]
     public void InitialiseSoulGroup_TurnsTheScenesSpawnerIntoAGroupWhoseSoulsSpawnAroundItOnEveryClient()
     {

@@ -36,4 +36,12 @@ static class Worlds
     // The world's entity with T whose GhostOwner is that network id.
     public static Entity Owned<T>(World world, int networkId) =>
         With(world, typeof(T), typeof(GhostOwner)).Single(e => Get<GhostOwner>(world, e).NetworkId == networkId);
+
+    // An RPC sent from that world, as the system that would send it (GAPS B, or the input a job gets) does.
+    public static void Send<T>(World world, T rpc) where T : struct, IRpcCommand
+    {
+        var entity = world.EntityManager.CreateEntity();
+        world.EntityManager.AddComponentData(entity, rpc);
+        world.EntityManager.AddComponentData(entity, new SendRpcCommandRequest());
+    }
 }

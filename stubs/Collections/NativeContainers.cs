@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Unity.Collections
 {
-    public enum Allocator { Invalid, None, Temp, TempJob, Persistent }
+    public enum Allocator { Temp, TempJob, Persistent }
 
     public sealed class ReadOnlyAttribute : Attribute { }
 
@@ -16,7 +16,6 @@ namespace Unity.Collections
         public NativeArray(T[] array, Allocator allocator) { m_Array = (T[])array.Clone(); }
 
         public int Length => m_Array.Length;
-        public bool IsCreated => m_Array != null;
         public T this[int index] { get => m_Array[index]; set => m_Array[index] = value; }
         public bool Contains(T value) => Array.IndexOf(m_Array, value) >= 0;
         public IEnumerator<T> GetEnumerator() => ((IEnumerable<T>)m_Array).GetEnumerator();

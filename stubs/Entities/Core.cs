@@ -34,7 +34,6 @@ namespace Unity.Entities
     {
         internal Type m_Type;
 
-        public static ComponentType ReadOnly<T>() => typeof(T);
         public static ComponentType ReadWrite<T>() => typeof(T);
         public static implicit operator ComponentType(Type type) => new ComponentType { m_Type = type };
 
@@ -58,7 +57,6 @@ namespace Unity.Entities
     [Flags]
     public enum WorldFlags
     {
-        None = 0,
         Game = 1,
         GameServer = 1 << 8 | Game,
         GameClient = 1 << 9 | Game,
@@ -76,25 +74,16 @@ namespace Unity.Entities
         Default = LocalSimulation | ServerSimulation | ClientSimulation,
     }
 
-    [Flags]
-    public enum EntityQueryOptions
-    {
-        Default = 0,
-        IncludePrefab = 1,
-    }
-
     public class TypeRegistry { }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
     public sealed class WorldSystemFilterAttribute : Attribute
     {
         public readonly WorldSystemFilterFlags FilterFlags;
-        public readonly WorldSystemFilterFlags ChildDefaultFilterFlags;
 
         public WorldSystemFilterAttribute(WorldSystemFilterFlags flags, WorldSystemFilterFlags childDefaultFlags = WorldSystemFilterFlags.Default)
         {
             FilterFlags = flags;
-            ChildDefaultFilterFlags = childDefaultFlags;
         }
     }
 
@@ -132,8 +121,7 @@ namespace Unity.Entities
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = true)]
     public sealed class CreateBeforeAttribute : Attribute
     {
-        public readonly Type SystemType;
-        public CreateBeforeAttribute(Type systemType) { SystemType = systemType; }
+        public CreateBeforeAttribute(Type systemType) { }
     }
 
     public sealed class DisableAutoCreationAttribute : Attribute { }

@@ -138,7 +138,6 @@ namespace Unity.Entities
         public T GetComponentData<T>(Entity entity) => GetBox<T>(entity).Value;
         public void SetComponentData<T>(Entity entity, T value) => GetBox<T>(entity).Value = value;
         public bool HasComponent<T>(Entity entity) => Has(entity, typeof(T));
-        public bool HasComponent(Entity entity, ComponentType type) => Has(entity, type.m_Type);
         public bool RemoveComponent<T>(Entity entity) => Get(entity).Components.Remove(typeof(T));
 
         public DynamicBuffer<T> AddBuffer<T>(Entity entity)
@@ -149,7 +148,7 @@ namespace Unity.Entities
             return new DynamicBuffer<T>((BufferStore<T>)o);
         }
 
-        public DynamicBuffer<T> GetBuffer<T>(Entity entity, bool isReadOnly = false) =>
+        public DynamicBuffer<T> GetBuffer<T>(Entity entity) =>
             new DynamicBuffer<T>((BufferStore<T>)Get(entity, typeof(T)));
 
         public bool HasBuffer<T>(Entity entity) => Has(entity, typeof(T));
@@ -158,7 +157,6 @@ namespace Unity.Entities
         public T GetComponentObject<T>(Entity entity) => (T)Get(entity, typeof(T));
 
         public void SetName(Entity entity, FixedString64Bytes name) => Get(entity).Name = name.ToString();
-        public string GetName(Entity entity) => Get(entity).Name ?? "";
 
         // Copies every component, buffer and (cloned) managed object but Prefab; with a LinkedEntityGroup the
         // whole group is copied and Entity fields naming its members are pointed at the copies.

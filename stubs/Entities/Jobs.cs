@@ -30,15 +30,12 @@ namespace Unity.Entities
         internal EntityManager m_EntityManager;
         internal Entity[] m_Entities;
 
-        public int Length => m_Entities.Length;
         public DynamicBuffer<T> this[int index] => m_EntityManager.GetBuffer<T>(m_Entities[index]);
     }
 
     public struct BufferTypeHandle<T>
     {
-        internal EntityManager m_EntityManager;
-
-        public void Update(ref SystemState state) => m_EntityManager = state.EntityManager;
+        public void Update(ref SystemState state) { }
     }
 
     public static class JobChunkExtensions

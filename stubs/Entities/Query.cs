@@ -7,30 +7,29 @@ using Unity.Collections;
 
 namespace Unity.Entities
 {
-    // Evaluated at each use over the entities in creation order; prefabs are left out unless IncludePrefab.
+    // Evaluated at each use over the entities in creation order; prefabs are left out.
     public sealed class EntityQuery : IDisposable
     {
         internal readonly EntityManager m_EntityManager;
         internal readonly List<Type> All = new List<Type>(), Any = new List<Type>(), None = new List<Type>();
-        internal EntityQueryOptions Options;
 
         internal EntityQuery(EntityManager entityManager) { m_EntityManager = entityManager; }
 
         internal EntityQuery Copy(EntityManager entityManager)
         {
-            var query = new EntityQuery(entityManager) { Options = Options };
+            var query = new EntityQuery(entityManager);
             query.All.AddRange(All);
             query.Any.AddRange(Any);
             query.None.AddRange(None);
             return query;
         }
 
-        internal string Key => string.Join(",", All) + "|" + string.Join(",", Any) + "|" + string.Join(",", None) + "|" + Options;
+        internal string Key => string.Join(",", All) + "|" + string.Join(",", Any) + "|" + string.Join(",", None);
 
         internal bool Matches(Entity entity)
         {
             var data = m_EntityManager.Data(entity);
-            if (data == null || (Options & EntityQueryOptions.IncludePrefab) == 0 && data.Components.ContainsKey(typeof(Prefab)))
+            if (data == null || data.Components.ContainsKey(typeof(Prefab)))
                 return false;
             var c = data.Components;
             return All.All(c.ContainsKey) && (Any.Count == 0 || Any.Any(c.ContainsKey)) && !None.Any(c.ContainsKey);
@@ -39,7 +38,6 @@ namespace Unity.Entities
         internal List<Entity> Entities() => m_EntityManager.AllEntities(true).Where(Matches).ToList();
 
         public bool IsEmpty => !m_EntityManager.AllEntities(true).Any(Matches);
-        public int CalculateEntityCount() => Entities().Count;
         public NativeArray<Entity> ToEntityArray(Allocator allocator) => new NativeArray<Entity>(Entities().ToArray(), allocator);
 
         public NativeArray<T> ToComponentDataArray<T>(Allocator allocator) =>
@@ -76,18 +74,11 @@ namespace Unity.Entities
         public EntityQueryBuilder WithPresent<T1>() => Add(m_Desc.All, typeof(T1));
         public EntityQueryBuilder WithAny<T1, T2>() => Add(m_Desc.Any, typeof(T1), typeof(T2));
 
-        public EntityQueryBuilder WithOptions(EntityQueryOptions options)
-        {
-            m_Desc.Options = options;
-            return this;
-        }
-
         public void Reset()
         {
             m_Desc.All.Clear();
             m_Desc.Any.Clear();
             m_Desc.None.Clear();
-            m_Desc.Options = default;
         }
 
         public EntityQuery Build() => Build(SystemState.Current);
@@ -102,7 +93,7 @@ namespace Unity.Entities
         object Create(EntityManager entityManager, Entity entity);
     }
 
-    // SystemAPI.Query: WithAll/WithNone/WithAny in any order; a foreach runs over the entities that matched when it
+    // SystemAPI.Query: WithAll/WithNone in any order; a foreach runs over the entities that matched when it
     // began, skipping those that no longer match, so structural changes inside the loop are safe.
     public abstract class QueryEnumerableBase<TSelf> where TSelf : QueryEnumerableBase<TSelf>
     {
@@ -125,7 +116,6 @@ namespace Unity.Entities
 
         public TSelf WithAll<T1>() => Add(m_Query.All, typeof(T1));
         public TSelf WithNone<T1>() => Add(m_Query.None, typeof(T1));
-        public TSelf WithAny<T1, T2>() => Add(m_Query.Any, typeof(T1), typeof(T2));
 
         internal IEnumerable<Entity> Matching()
         {
@@ -141,7 +131,6 @@ namespace Unity.Entities
     public sealed class QueryEnumerable<T1> : QueryEnumerableBase<QueryEnumerable<T1>>
     {
         public QueryEnumerableWithEntity<T1> WithEntityAccess() => With<QueryEnumerableWithEntity<T1>>();
-        public IEnumerator<T1> GetEnumerator() => Matching().Select(e => I<T1>(e)).GetEnumerator();
     }
 
     public sealed class QueryEnumerableWithEntity<T1> : QueryEnumerableBase<QueryEnumerableWithEntity<T1>>
@@ -163,7 +152,6 @@ namespace Unity.Entities
     public sealed class QueryEnumerable<T1, T2, T3> : QueryEnumerableBase<QueryEnumerable<T1, T2, T3>>
     {
         public QueryEnumerableWithEntity<T1, T2, T3> WithEntityAccess() => With<QueryEnumerableWithEntity<T1, T2, T3>>();
-        public IEnumerator<(T1, T2, T3)> GetEnumerator() => Matching().Select(e => (I<T1>(e), I<T2>(e), I<T3>(e))).GetEnumerator();
     }
 
     public sealed class QueryEnumerableWithEntity<T1, T2, T3> : QueryEnumerableBase<QueryEnumerableWithEntity<T1, T2, T3>>
@@ -174,44 +162,14 @@ namespace Unity.Entities
 
     public sealed class QueryEnumerable<T1, T2, T3, T4> : QueryEnumerableBase<QueryEnumerable<T1, T2, T3, T4>>
     {
-        public QueryEnumerableWithEntity<T1, T2, T3, T4> WithEntityAccess() => With<QueryEnumerableWithEntity<T1, T2, T3, T4>>();
-
         public IEnumerator<(T1, T2, T3, T4)> GetEnumerator() =>
             Matching().Select(e => (I<T1>(e), I<T2>(e), I<T3>(e), I<T4>(e))).GetEnumerator();
     }
 
-    public sealed class QueryEnumerableWithEntity<T1, T2, T3, T4> : QueryEnumerableBase<QueryEnumerableWithEntity<T1, T2, T3, T4>>
-    {
-        public IEnumerator<(T1, T2, T3, T4, Entity)> GetEnumerator() =>
-            Matching().Select(e => (I<T1>(e), I<T2>(e), I<T3>(e), I<T4>(e), e)).GetEnumerator();
-    }
-
-    public sealed class QueryEnumerable<T1, T2, T3, T4, T5> : QueryEnumerableBase<QueryEnumerable<T1, T2, T3, T4, T5>>
-    {
-        public QueryEnumerableWithEntity<T1, T2, T3, T4, T5> WithEntityAccess() => With<QueryEnumerableWithEntity<T1, T2, T3, T4, T5>>();
-
-        public IEnumerator<(T1, T2, T3, T4, T5)> GetEnumerator() =>
-            Matching().Select(e => (I<T1>(e), I<T2>(e), I<T3>(e), I<T4>(e), I<T5>(e))).GetEnumerator();
-    }
-
-    public sealed class QueryEnumerableWithEntity<T1, T2, T3, T4, T5> : QueryEnumerableBase<QueryEnumerableWithEntity<T1, T2, T3, T4, T5>>
-    {
-        public IEnumerator<(T1, T2, T3, T4, T5, Entity)> GetEnumerator() =>
-            Matching().Select(e => (I<T1>(e), I<T2>(e), I<T3>(e), I<T4>(e), I<T5>(e), e)).GetEnumerator();
-    }
-
     public sealed class QueryEnumerable<T1, T2, T3, T4, T5, T6> : QueryEnumerableBase<QueryEnumerable<T1, T2, T3, T4, T5, T6>>
     {
-        public QueryEnumerableWithEntity<T1, T2, T3, T4, T5, T6> WithEntityAccess() => With<QueryEnumerableWithEntity<T1, T2, T3, T4, T5, T6>>();
-
         public IEnumerator<(T1, T2, T3, T4, T5, T6)> GetEnumerator() =>
             Matching().Select(e => (I<T1>(e), I<T2>(e), I<T3>(e), I<T4>(e), I<T5>(e), I<T6>(e))).GetEnumerator();
-    }
-
-    public sealed class QueryEnumerableWithEntity<T1, T2, T3, T4, T5, T6> : QueryEnumerableBase<QueryEnumerableWithEntity<T1, T2, T3, T4, T5, T6>>
-    {
-        public IEnumerator<(T1, T2, T3, T4, T5, T6, Entity)> GetEnumerator() =>
-            Matching().Select(e => (I<T1>(e), I<T2>(e), I<T3>(e), I<T4>(e), I<T5>(e), I<T6>(e), e)).GetEnumerator();
     }
 
     // Reaches the stored value at each access; after its entity is gone, the value it last had.
@@ -291,7 +249,6 @@ namespace Unity.Entities
         internal EntityManager m_EntityManager;
 
         public T this[Entity entity] => m_EntityManager.GetComponentData<T>(entity);
-        public bool HasComponent(Entity entity) => m_EntityManager.HasComponent<T>(entity);
 
         public bool TryGetComponent(Entity entity, out T componentData)
         {

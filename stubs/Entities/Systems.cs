@@ -56,7 +56,7 @@ namespace Unity.Entities
         public void RequireAnyForUpdate(params EntityQuery[] queries) => m_RequiredAny.Add(queries.Select(Register).ToArray());
 
         public EntityQuery GetEntityQuery(EntityQueryBuilder builder) => builder.Build(this);
-        public BufferTypeHandle<T> GetBufferTypeHandle<T>(bool isReadOnly = false) => new BufferTypeHandle<T> { m_EntityManager = EntityManager };
+        public BufferTypeHandle<T> GetBufferTypeHandle<T>(bool isReadOnly = false) => default;
 
         // Required queries decide alone when there are any; otherwise [RequireMatchingQueriesForUpdate] asks
         // that one of the queries the system has used so far match.
@@ -146,7 +146,7 @@ namespace Unity.Entities
         protected T GetComponent<T>(Entity entity) => EntityManager.GetComponentData<T>(entity);
         protected void SetComponent<T>(Entity entity, T component) => EntityManager.SetComponentData(entity, component);
         protected bool HasComponent<T>(Entity entity) => EntityManager.HasComponent<T>(entity);
-        protected DynamicBuffer<T> GetBuffer<T>(Entity entity, bool isReadOnly = false) => EntityManager.GetBuffer<T>(entity);
+        protected DynamicBuffer<T> GetBuffer<T>(Entity entity) => EntityManager.GetBuffer<T>(entity);
         protected bool HasBuffer<T>(Entity entity) => EntityManager.HasBuffer<T>(entity);
         protected BufferLookup<T> GetBufferLookup<T>(bool isReadOnly = false) => new BufferLookup<T> { m_EntityManager = EntityManager };
     }
@@ -341,9 +341,6 @@ namespace Unity.Entities
 
         public static QueryEnumerable<T1, T2, T3, T4> Query<T1, T2, T3, T4>() =>
             Q<QueryEnumerable<T1, T2, T3, T4>>(typeof(T1), typeof(T2), typeof(T3), typeof(T4));
-
-        public static QueryEnumerable<T1, T2, T3, T4, T5> Query<T1, T2, T3, T4, T5>() =>
-            Q<QueryEnumerable<T1, T2, T3, T4, T5>>(typeof(T1), typeof(T2), typeof(T3), typeof(T4), typeof(T5));
 
         public static QueryEnumerable<T1, T2, T3, T4, T5, T6> Query<T1, T2, T3, T4, T5, T6>() =>
             Q<QueryEnumerable<T1, T2, T3, T4, T5, T6>>(typeof(T1), typeof(T2), typeof(T3), typeof(T4), typeof(T5), typeof(T6));

@@ -55,10 +55,10 @@ namespace Unity.Mathematics
         }
     }
 
-    // Columns c0..c3; c3 holds the translation.
+    // Its column c3 holds the translation.
     public struct float4x4
     {
-        public float4 c0, c1, c2, c3;
+        public float4 c3;
     }
 
     public struct quaternion

@@ -43,7 +43,6 @@ namespace Unity.NetCode
 
         public NetworkTick(uint tickIndex) { SerializedData = tickIndex << 1 | 1; }
 
-        public bool IsValid => (SerializedData & 1) != 0;
         public uint TickIndexForValidTick => SerializedData >> 1;
     }
 

@@ -33,8 +33,6 @@ namespace Unity.Physics
         public uint CollidesWith;
         public int GroupIndex;
 
-        public static readonly CollisionFilter Default = new CollisionFilter { BelongsTo = ~0u, CollidesWith = ~0u };
-
         public static bool IsCollisionEnabled(CollisionFilter a, CollisionFilter b) =>
             a.GroupIndex != 0 && a.GroupIndex == b.GroupIndex ? a.GroupIndex > 0
                 : (a.BelongsTo & b.CollidesWith) != 0 && (b.BelongsTo & a.CollidesWith) != 0;
@@ -78,7 +76,6 @@ namespace Unity.Physics
     public struct DistanceHit
     {
         public Entity Entity;
-        public float Distance;
     }
 
     public enum QueryInteraction { Default }
@@ -126,17 +123,16 @@ namespace Unity.Physics
         public bool OverlapSphere(float3 position, float radius, ref NativeList<DistanceHit> outHits, CollisionFilter filter,
             QueryInteraction queryInteraction = QueryInteraction.Default)
         {
-            return Overlap(position, position, radius, 0f, ref outHits, filter);
+            return Overlap(position, position, radius, ref outHits, filter);
         }
 
-        public bool OverlapCapsule(float3 point1, float3 point2, float radius, ref NativeList<DistanceHit> outHits, CollisionFilter filter,
-            QueryInteraction queryInteraction = QueryInteraction.Default)
+        public bool OverlapCapsule(float3 point1, float3 point2, float radius, ref NativeList<DistanceHit> outHits, CollisionFilter filter)
         {
-            return Overlap(point1, point2, radius, radius, ref outHits, filter);
+            return Overlap(point1, point2, radius, ref outHits, filter);
         }
 
-        // Bodies within radius of segment a-b; Distance is from the query point (sphere) or the capsule's surface.
-        bool Overlap(float3 a, float3 b, float radius, float shapeRadius, ref NativeList<DistanceHit> outHits, CollisionFilter filter)
+        // Bodies within radius of segment a-b.
+        bool Overlap(float3 a, float3 b, float radius, ref NativeList<DistanceHit> outHits, CollisionFilter filter)
         {
             bool any = false;
             foreach (var (entity, center, collider) in Bodies(filter))
@@ -151,10 +147,9 @@ namespace Unity.Physics
                     else
                         lo = m1;
                 }
-                float distance = Sdf(a + (b - a) * lo, center, collider);
-                if (distance <= radius)
+                if (Sdf(a + (b - a) * lo, center, collider) <= radius)
                 {
-                    outHits.Add(new DistanceHit { Entity = entity, Distance = distance - shapeRadius });
+                    outHits.Add(new DistanceHit { Entity = entity });
                     any = true;
                 }
             }
