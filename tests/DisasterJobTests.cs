@@ -211,10 +211,9 @@ public class DisasterJobTests
     }
 
     [Fact]
-    public void LavaFlood_WithoutASwapPrefab_From50Damages_SoulGroups0And2_BelowIt_SpillingTheirSouls_UpToItsEnd()
+    public void LavaFlood_From50Damages_SoulGroups0And2_BelowIt_SpillingTheirSouls_UpToItsEnd()
     {
         Start(2);
-        EditLava(lava => { lava.SwapEntityPrefab = Entity.Null; return lava; }); // (a swapped lava loses its SoulPrefab)
         var (player1, player2) = (Owned<Player>(Server, 1), Owned<Player>(Server, 2));
         void SetPlayer(Entity player, int hp, int soulGroup, float y)
         {
@@ -244,7 +243,6 @@ public class DisasterJobTests
             var request = Get<SoulRequest>(client, spill);
             Assert.Equal(Get<PlayerSoulGroup>(client, Owned<Player>(client, 1)).MySoulGroup, request.TargetPool);
             Assert.Equal(request.StartTransform.Position, Get<LocalTransform>(client, spill).Position);
-            Assert.Equal(0, Get<LavaFloodDisasterData>(client, Lava(client)).SwapEntitySwitch);
         }
         Assert.Equal(new[] { souls[0], Entity.Null, Entity.Null }, Enumerable.Range(0, 3).Select(i => account[0].Part[i].SoulEntity));
         Assert.Equal(new[] { false, true, true }, souls.Select(s => em.HasComponent<ContinuesExtraction>(s)));

@@ -59,6 +59,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
                     LavaHeightYZ = leftDistance,
                     BeginPoint = lavaFlood.ValueRO.BeginPoint,
                     SwapEntityPrefab = lavaFlood.ValueRO.SwapEntityPrefab,
+                    SoulPrefab = lavaFlood.ValueRO.SoulPrefab,
                     SwapEntitySwitch = 1,
                 });
                 return;
