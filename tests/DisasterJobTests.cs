@@ -50,13 +50,16 @@ public class DisasterJobTests
         }
     }
 
-    // Sends the disaster and runs until each client has consumed it; returns the time it was scheduled at.
+    // Sends the disaster after a tornado that stays (nothing here ends it) and runs until each client has consumed
+    // it, the tornado left; returns the time it was scheduled at.
     static double Started(DisasterType type, float seconds)
     {
+        StartDisaster(DisasterType.Tornado, 30f);
+        Run(1);
         StartDisaster(type, seconds);
         Run(2);
         foreach (var client in Clients)
-            Assert.Empty(With(client, typeof(DisasterData)));
+            Assert.Equal(DisasterType.Tornado, Get<DisasterData>(client, Assert.Single(With(client, typeof(DisasterData)))).MyDisasterType);
         return Clients[0].Time.ElapsedTime;
     }
 

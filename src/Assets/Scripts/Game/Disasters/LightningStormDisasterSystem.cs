@@ -59,7 +59,7 @@ public partial class LightningStormDisasterSystem : SystemBase
         {
             if(disasterData.ValueRO.MyDisasterType != DisasterType.LightningStorm)
             {
-                break;
+                continue;
             }
 
             var randomGenerator = new Random();

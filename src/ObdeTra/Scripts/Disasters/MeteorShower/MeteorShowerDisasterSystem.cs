@@ -32,7 +32,7 @@ public partial class MeteorShowerDisasterSystem : SystemBase
                      .Query<RefRO<DisasterData>, RefRO<EventSeed>>()
                      .WithEntityAccess())
         {
-            if (disasterData.ValueRO.MyDisasterType != DisasterType.MeteorShower) break;
+            if (disasterData.ValueRO.MyDisasterType != DisasterType.MeteorShower) continue;
             
             var random = new Random();
             random.InitState(eventSeed.ValueRO.Seed);
