@@ -92,12 +92,13 @@ namespace Unity.NetCode
             foreach (var (ghost, entity) in Ghosts(server, false).Where(g => g.Item1.ghostId == 0).ToList())
                 server.SetComponentData(entity, new GhostInstance { ghostId = ++s_LastGhostId, ghostType = ghost.ghostType });
             var rpcs = TakeRpcs(ServerWorld);
+            var sources = Ghosts(server, false).ToDictionary(g => g.Item1.ghostId, g => g.Item2);
             foreach (var client in ClientWorlds)
             {
                 if (!s_Connections.TryGetValue(client, out var connection))
                     continue;
                 if (server.HasComponent<NetworkStreamInGame>(connection.Server))
-                    Mirror(client.EntityManager, connection.Id);
+                    Mirror(client.EntityManager, connection.Id, sources);
                 foreach (var (type, rpc, _) in rpcs.Where(r => r.Target == Entity.Null || r.Target == connection.Server))
                     Deliver(client.EntityManager, type, rpc, connection.Client);
             }
@@ -120,11 +121,10 @@ namespace Unity.NetCode
         // The server's ghosts in a client world: spawned from the client's own prefab of the same ghostType, then each
         // struct component that the client entity still has (at spawn: all) set from the server's, its Entity fields
         // naming the client's ghosts; the owner's client keeps its own input components. Ghosts gone are destroyed.
-        static void Mirror(EntityManager em, int networkId)
+        static void Mirror(EntityManager em, int networkId, Dictionary<int, Entity> sources)
         {
             var server = ServerWorld.EntityManager;
             var ghosts = Ghosts(em, false).Where(g => g.Item1.ghostId != 0).ToDictionary(g => g.Item1.ghostId, g => g.Item2);
-            var sources = Ghosts(server, false).ToDictionary(g => g.Item1.ghostId, g => g.Item2);
             foreach (var id in ghosts.Keys.Except(sources.Keys).ToList())
             {
                 em.DestroyEntity(ghosts[id]);
