@@ -1,7 +1,6 @@
 // The disaster jobs through the real systems: starting a disaster, meteor shower, lightning storm, lava flood.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Unity.Entities;
 using Unity.Mathematics;
@@ -19,17 +18,6 @@ public class DisasterJobTests
     // The server's StartDisasterRequestRPC to every client (its sender is not in this source tree).
     static void StartDisaster(DisasterType type, float seconds) =>
         Send(Server, new StartDisasterRequestRPC { DisasterType = type, DisasterDurationSeconds = seconds });
-
-    // Runs the ticks with Debug.Log and Debug.LogError caught: (log, error log).
-    static (string, string) Logged(int ticks)
-    {
-        var (outWas, errorWas, log, errors) = (Console.Out, Console.Error, new StringWriter(), new StringWriter());
-        Console.SetOut(log);
-        Console.SetError(errors);
-        try { Run(ticks); }
-        finally { Console.SetOut(outWas); Console.SetError(errorWas); }
-        return (log.ToString(), errors.ToString());
-    }
 
     static int Count(string log, string line) => log.Split('\n').Count(l => l.TrimEnd() == line);
 

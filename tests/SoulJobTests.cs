@@ -150,7 +150,7 @@ public class SoulJobTests
     }
 
     [Fact]
-    public void ChangeSoulGroup_MovesNoMoreThanTheGroupHolds_AndAsksTheServerToDestroyTheEmptiedLooseGroup()
+    public void ChangeSoulGroup_MovesNoMoreThanTheGroupHolds_AndTheEmptiedLooseGroupsDestructionLeavesTheMovedSouls()
     {
         Start(3);
         int loose = Loose(), mine = Player1sGroup();
@@ -160,6 +160,9 @@ public class SoulJobTests
         foreach (var client in Clients)
             Assert.Equal(5, Souls(client, mine).Length);
         Assert.True(Server.EntityManager.HasComponent<DestroySoulGroup>(Ghost(Server, loose)));
+        Run(3);
+        foreach (var client in Clients)
+            Assert.Equal(Souls(client, mine).OrderBy(s => s.Index), With(client, typeof(Soul)).OrderBy(s => s.Index));
     }
 
     [Fact]
@@ -175,15 +178,35 @@ public class SoulJobTests
         Run(2);
         Assert.Equal((Server.Time.ElapsedTime, false), (Get<DestroySoulGroup>(Server, group).TimeToDestroyAt, Get<DestroySoulGroup>(Server, group).SoulsDestroyed));
         Assert.Empty(With(Server, typeof(DestroySoulGroup)).Where(g => g != group));
-        Run(1);
-        foreach (var client in Clients)
-            Assert.Equal(id, Get<DestroySoulGroupRequestRPC>(client, Assert.Single(With(client, typeof(DestroySoulGroupRequestRPC), typeof(ReceiveRpcCommandRequest)))).GroupToDestroyID);
-        Run(56);
+        Run(57);
         Assert.True(em.Exists(group));
         Run(3);
         Assert.False(em.Exists(group));
         foreach (var client in Clients)
             Assert.DoesNotContain(With(client, typeof(GhostInstance)), g => Id(client, g) == id);
+    }
+
+    [Fact]
+    public void DestroySoulGroups_ATimedGroupsSoulsGoOnEveryClient_AndARequestForNoGroupIsConsumed()
+    {
+        Start(0);
+        var em = Server.EntityManager;
+        var spawner = em.CreateEntity();
+        em.AddComponentData(spawner, new SoulGroupInitialise { SoulAmount = 4, TimeLastsForSeconds = 1.5f });
+        em.AddComponentData(spawner, new LocalToWorld { Value = new float4x4 { c3 = new float4(4f, 1f, -4f, 1f) } });
+        Run(4);
+        int id = Id(Server, With(Server, typeof(SoulGroupTag)).Single(g => At(Server, g).Equals(new float3(4f, 1f, -4f))));
+        foreach (var client in Clients)
+            Assert.Equal(4, Souls(client, id).Length);
+        Send(Server, new DestroySoulGroupRequestRPC { GroupToDestroyID = 99 });
+        var (_, errors) = Logged(160);
+        Assert.Equal("", errors);
+        foreach (var client in Clients)
+        {
+            Assert.DoesNotContain(With(client, typeof(GhostInstance)), g => Id(client, g) == id);
+            Assert.Equal(Souls(client, Loose()).OrderBy(s => s.Index), With(client, typeof(Soul)).OrderBy(s => s.Index));
+            Assert.Empty(With(client, typeof(DestroySoulGroupRequestRPC)));
+        }
     }
 
     [Fact]

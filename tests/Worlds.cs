@@ -1,5 +1,7 @@
 // Starts the worlds through the example's own start-up, runs ticks, and finds entities in them.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Unity.Collections;
 using Unity.Entities;
@@ -20,6 +22,17 @@ static class Worlds
     {
         for (int i = 0; i < ticks; i++)
             ClientServerBootstrap.Tick();
+    }
+
+    // Runs the ticks with Debug.Log and Debug.LogError caught: (log, error log).
+    public static (string, string) Logged(int ticks)
+    {
+        var (outWas, errorWas, log, errors) = (Console.Out, Console.Error, new StringWriter(), new StringWriter());
+        Console.SetOut(log);
+        Console.SetError(errors);
+        try { Run(ticks); }
+        finally { Console.SetOut(outWas); Console.SetError(errorWas); }
+        return (log.ToString(), errors.ToString());
     }
 
     // The world's entities that have all these components (prefabs left out).

@@ -58,7 +58,6 @@ public struct VersionText { }
 
 public class AddScoreClientSystem { }
 public class DestroyOldVFXClientSystem { }
-public class DestroySoulGroupsClientSystem { }
 public class DetectMeteorCollision { }
 public class DetectPlayerGrounded { }
 public class DetectPlayerSoulCollisions { }
