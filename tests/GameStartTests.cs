@@ -1,8 +1,12 @@
 // The game's start through the real systems, in worlds started as the example starts them.
+using System;
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Unity.Entities;
 using Unity.Mathematics;
 using Unity.NetCode;
+using Unity.Physics.Systems;
 using Unity.Transforms;
 using UnityEngine;
 using Xunit;
@@ -10,6 +14,30 @@ using static Worlds;
 
 public class GameStartTests
 {
+    // The systems that a group of the world updates.
+    static Type[] SystemsIn<TGroup>(World world) where TGroup : ComponentSystemGroup
+    {
+        const BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+        var children = (IEnumerable)typeof(ComponentSystemGroup).GetField("m_Children", field).GetValue(world.GetExistingSystemManaged<TGroup>());
+        return children.Cast<SystemState>().Select(s => (Type)typeof(SystemState).GetField("m_Type", field).GetValue(s)).ToArray();
+    }
+
+    [Fact]
+    public void StartingTheWorlds_PutsTheProjectsSystemsOnTheSidesAndInTheGroupsTheRegistryGives()
+    {
+        Start(0);
+        Assert.Contains(typeof(MoveSoulGroups), SystemsIn<FixedStepSimulationSystemGroup>(Server));
+        Assert.DoesNotContain(typeof(MoveSouls), SystemsIn<FixedStepSimulationSystemGroup>(Server));
+        Assert.Contains(typeof(DestroySoulGroupsServerSystem), SystemsIn<SimulationSystemGroup>(Server));
+        foreach (var client in Clients)
+        {
+            Assert.Contains(typeof(MoveSouls), SystemsIn<FixedStepSimulationSystemGroup>(client));
+            Assert.DoesNotContain(typeof(MoveSoulGroups), SystemsIn<FixedStepSimulationSystemGroup>(client));
+            Assert.Contains(typeof(ChangeSoulGroupClientSystem), SystemsIn<AfterPhysicsSystemGroup>(client));
+            Assert.Null(client.GetExistingSystemManaged<DestroySoulGroupsServerSystem>());
+        }
+    }
+
     [Fact]
     public void GoingInGame_SendsTheLobbyAbilityAndAnnouncesTheFight()
     {

@@ -11,7 +11,6 @@ using Unity.Entities.CodeGeneratedRegistry;
 using Unity.Mathematics;
 using Unity.NetCode;
 using Unity.NetCode.LowLevel.Unsafe;
-using Unity.Physics.Systems;
 using UnityEngine;
 using Xunit;
 using InputBuffer = Unity.NetCode.InputBufferData<ClientPlayerInput>;
@@ -184,15 +183,12 @@ public unsafe class GeneratedCodeTests
     }
 
     [Fact]
-    public void AssemblyTypeRegistry_ConstructsDescribesAndCreates()
+    public void AssemblyTypeRegistry_ConstructsComponents_AndRefusesUnknownTypes()
     {
         var setup = new PlayerSetupRequired { PlayerNumber = 3, PlayerAbility = PlayerAbility.PoisonVial, PlayerColor = new Color(0.1f, 0.2f, 0.3f, 1f) };
         Assert.Equal(setup, AssemblyTypeRegistry.ConstructComponentFromBuffer(&setup, 95));
         Assert.Throws<NotSupportedException>(() => AssemblyTypeRegistry.ConstructComponentFromBuffer(null, 9999));
-        var attributes = AssemblyTypeRegistry.GetSystemAttributes(typeof(PoisonVialSystem));
-        Assert.Equal(typeof(AfterPhysicsSystemGroup), attributes.OfType<UpdateInGroupAttribute>().Single().GroupType);
-        Assert.Equal(WorldSystemFilterFlags.ServerSimulation, attributes.OfType<WorldSystemFilterAttribute>().Single().FilterFlags);
         Assert.Throws<ArgumentException>(() => AssemblyTypeRegistry.GetSystemAttributes(typeof(string)));
-        Assert.IsType<LavaFloodDisasterSystem>(AssemblyTypeRegistry.CreateSystem(typeof(LavaFloodDisasterSystem)));
+        Assert.Throws<ArgumentException>(() => AssemblyTypeRegistry.CreateSystem(typeof(MoveSoulGroups)));
     }
 }

@@ -124,7 +124,6 @@ namespace Unity.Entities
         public CreateBeforeAttribute(Type systemType) { }
     }
 
-    public sealed class DisableAutoCreationAttribute : Attribute { }
     public sealed class RequireMatchingQueriesForUpdateAttribute : Attribute { }
 
     public sealed class BakingVersionAttribute : Attribute

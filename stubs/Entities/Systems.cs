@@ -64,7 +64,7 @@ namespace Unity.Entities
         {
             if (m_Required.Count > 0 || m_RequiredAny.Count > 0)
                 return m_Required.All(q => !q.IsEmpty) && m_RequiredAny.All(set => set.Any(q => !q.IsEmpty));
-            if (m_Queries.Count > 0 && m_Type.IsDefined(typeof(RequireMatchingQueriesForUpdateAttribute), true))
+            if (m_Queries.Count > 0 && DefaultWorldInitialization.AttributesOf<RequireMatchingQueriesForUpdateAttribute>(m_Type).Any())
                 return m_Queries.Values.Any(q => !q.IsEmpty);
             return true;
         }
@@ -176,13 +176,13 @@ namespace Unity.Entities
         {
             static int Bucket(Type t)
             {
-                var a = t.GetCustomAttribute<UpdateInGroupAttribute>();
+                var a = DefaultWorldInitialization.AttributesOf<UpdateInGroupAttribute>(t).FirstOrDefault();
                 return a == null ? 1 : a.OrderFirst ? 0 : a.OrderLast ? 2 : 1;
             }
             var pending = m_Children.OrderBy(c => Bucket(c.m_Type)).ThenBy(c => c.m_Type.FullName, StringComparer.Ordinal).ToList();
             var after = pending.ToDictionary(c => c, c => pending.Where(o => Bucket(o.m_Type) == Bucket(c.m_Type)
-                && (c.m_Type.GetCustomAttributes<UpdateAfterAttribute>().Any(a => a.SystemType == o.m_Type)
-                    || o.m_Type.GetCustomAttributes<UpdateBeforeAttribute>().Any(a => a.SystemType == c.m_Type))).ToList());
+                && (DefaultWorldInitialization.AttributesOf<UpdateAfterAttribute>(c.m_Type).Any(a => a.SystemType == o.m_Type)
+                    || DefaultWorldInitialization.AttributesOf<UpdateBeforeAttribute>(o.m_Type).Any(a => a.SystemType == c.m_Type))).ToList());
             m_Children.Clear();
             while (pending.Count > 0)
             {
@@ -252,7 +252,7 @@ namespace Unity.Entities
         internal void CreateSystem(Type type)
         {
             var state = new SystemState(this, type);
-            var system = Activator.CreateInstance(type, true);
+            var system = DefaultWorldInitialization.CreateSystem(type);
             if (system is SystemBase managed)
                 managed.Attach(state);
             else
@@ -273,11 +273,29 @@ namespace Unity.Entities
 
     public static class DefaultWorldInitialization
     {
+        const string k_Registry = "Unity.Entities.CodeGeneratedRegistry.AssemblyTypeRegistry";
+        static readonly Dictionary<Type, Attribute[]> s_Attributes = new Dictionary<Type, Attribute[]>();
+
+        // A system's attributes as the type manager has them: its assembly's generated AssemblyTypeRegistry gives
+        // them when that assembly holds one; otherwise they are read by reflection.
+        internal static IEnumerable<T> AttributesOf<T>(Type type)
+        {
+            if (!s_Attributes.TryGetValue(type, out var attributes))
+                s_Attributes[type] = attributes = (Attribute[])type.Assembly.GetType(k_Registry)?.GetMethod("GetSystemAttributes")
+                    .Invoke(null, new object[] { type }) ?? Attribute.GetCustomAttributes(type, true);
+            return attributes.OfType<T>();
+        }
+
+        // A class system is created by its assembly's generated AssemblyTypeRegistry when that holds one.
+        internal static object CreateSystem(Type type) => !type.IsValueType && type.Assembly.GetType(k_Registry) is { } registry
+            ? registry.GetMethod("CreateSystem").Invoke(null, new object[] { type })
+            : Activator.CreateInstance(type, true);
+
         static WorldSystemFilterFlags FilterOf(Type type) =>
-            type.GetCustomAttribute<WorldSystemFilterAttribute>()?.FilterFlags ?? WorldSystemFilterFlags.Default;
+            AttributesOf<WorldSystemFilterAttribute>(type).FirstOrDefault()?.FilterFlags ?? WorldSystemFilterFlags.Default;
 
         static Type GroupOf(Type type) => World.s_RootGroups.Contains(type) ? null
-            : type.GetCustomAttribute<UpdateInGroupAttribute>()?.GroupType ?? typeof(SimulationSystemGroup);
+            : AttributesOf<UpdateInGroupAttribute>(type).FirstOrDefault()?.GroupType ?? typeof(SimulationSystemGroup);
 
         // Every concrete, non-generic system in the stand-in and the assemblies that use it, whose filter fits.
         public static IReadOnlyList<Type> GetAllSystems(WorldSystemFilterFlags filterFlags)
@@ -287,7 +305,7 @@ namespace Unity.Entities
             return AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a == standIn || a.GetReferencedAssemblies().Any(n => n.Name == standIn.GetName().Name))
                 .SelectMany(a => a.GetTypes())
-                .Where(t => !t.IsAbstract && !t.ContainsGenericParameters && !t.IsDefined(typeof(DisableAutoCreationAttribute), false)
+                .Where(t => !t.IsAbstract && !t.ContainsGenericParameters
                     && (typeof(SystemBase).IsAssignableFrom(t) || t.IsValueType && typeof(ISystem).IsAssignableFrom(t))
                     && (FilterOf(t) & filterFlags) != 0)
                 .ToList();
@@ -304,7 +322,7 @@ namespace Unity.Entities
             {
                 if (world.m_ByType.ContainsKey(t))
                     return;
-                foreach (var after in t.GetCustomAttributes<CreateAfterAttribute>())
+                foreach (var after in AttributesOf<CreateAfterAttribute>(t))
                     if (chosen.Contains(after.SystemType))
                         Create(after.SystemType);
                 world.CreateSystem(t);
