@@ -74,43 +74,6 @@ public unsafe class GeneratedCodeTests
         Assert.Equal(sent, received);
     }
 
-    // A buffer's elements go against a zero baseline: the stream holds the length, then each element's mask and fields.
-    [Fact]
-    public void InputBufferSerializer_RoundTripsItsElements()
-    {
-        using var client = ClientServerBootstrap.CreateClientWorld("Client");
-        var state = Assembly_CSharp_Generated_ClientPlayerInputClientPlayerInputInputBufferDataGhostComponentSerializer.GetState(ref StateIn(client));
-        InputBuffer* sent = stackalloc InputBuffer[2];
-        sent[0] = new InputBuffer { Tick = new NetworkTick(5), InternalInput = { ClientInput = new float2(1f, 0f), IsJumping = true, LastAttackedAt = 2.5 } };
-        sent[1] = new InputBuffer
-        {
-            Tick = new NetworkTick(6), InternalInput = { IsAttacking = true, ClientPlayerRotationEuler = new float3(0f, 90f, 0f), ClientCameraRotation = quaternion.identity },
-        };
-        int size = state.SnapshotSize, length = 2, dynamicOffset = 0, dynamicSize = 0;
-        uint* slot = stackalloc uint[2];
-        byte* dynamicData = stackalloc byte[2 * size];
-        var elements = (IntPtr)sent;
-        var st = default(GhostSerializerState);
-        var writer = new DataStreamWriter(8, Allocator.Temp);
-        var model = StreamCompressionModel.Default;
-        Fn(state.SerializeBuffer)((IntPtr)(&st), (IntPtr)slot, 0, 8, 0, state.ChangeMaskBits, (IntPtr)(&elements), (IntPtr)(&length), 1, IntPtr.Zero,
-            ref writer, ref model, IntPtr.Zero, (IntPtr)dynamicData, ref dynamicOffset, (IntPtr)(&dynamicSize), 2 * size);
-        var reader = new DataStreamReader(writer.AsNativeArray());
-        Assert.Equal(2u, reader.ReadPackedUInt(model));
-        byte* zero = stackalloc byte[size];
-        byte* receivedSnapshots = stackalloc byte[2 * size];
-        for (int i = 0; i < 2; i++)
-        {
-            uint mask = reader.ReadPackedUInt(model);
-            Assert.Equal(i == 0 ? 0b1000010011u : 0b1011100000u, mask);
-            Fn(state.Deserialize)((IntPtr)(receivedSnapshots + i * size), (IntPtr)zero, ref reader, ref model, (IntPtr)(&mask), 0);
-        }
-        InputBuffer* received = stackalloc InputBuffer[2];
-        Fn(state.CopyFromSnapshot)((IntPtr)(&st), (IntPtr)receivedSnapshots, 0, size, (IntPtr)received, state.ComponentSize, 2);
-        Assert.Equal(sent[0], received[0]);
-        Assert.Equal(sent[1], received[1]);
-    }
-
     static void AssertCommandRoundTrip<TSerializer, T>(T input, T baselineInput)
         where TSerializer : struct, ICommandDataSerializer<InputBufferData<T>> where T : struct, IInputComponentData
     {

@@ -166,7 +166,7 @@ public class PlayerJobTests : IDisposable
     {
         Start(3);
         Input.SetKey(KeyCode.W, true);
-        Run(2);
+        Run(3);
         var client = Clients[1];
         Assert.Equal(1f, AnimatorOf(client, Owned<Player>(client, 1)).GetFloat("_velocity"));
         var local = Owned<Player>(client, 2);

@@ -71,6 +71,7 @@ namespace Unity.Entities
 
         public EntityQueryBuilder WithAll<T1>() => Add(m_Desc.All, typeof(T1));
         public EntityQueryBuilder WithAllRW<T1>() => Add(m_Desc.All, typeof(T1));
+        public EntityQueryBuilder WithNone<T1>() => Add(m_Desc.None, typeof(T1));
         public EntityQueryBuilder WithPresent<T1>() => Add(m_Desc.All, typeof(T1));
         public EntityQueryBuilder WithAny<T1, T2>() => Add(m_Desc.Any, typeof(T1), typeof(T2));
 

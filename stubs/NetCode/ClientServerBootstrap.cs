@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using Unity.Collections;
 using Unity.Entities;
+using Unity.NetCode.LowLevel.Unsafe;
 
 namespace Unity.NetCode
 {
@@ -119,11 +120,14 @@ namespace Unity.NetCode
             .Select(e => (em.GetComponentData<GhostInstance>(e), e));
 
         // The server's ghosts in a client world: spawned from the client's own prefab of the same ghostType, then each
-        // struct component that the client entity still has (at spawn: all) set from the server's, its Entity fields
-        // naming the client's ghosts; the owner's client keeps its own input components. Ghosts gone are destroyed.
+        // component or buffer that the client entity still has (at spawn: all) goes from the server's: through its
+        // registered serializer when that has its snapshot functions and sends to this client (owner or not), else a
+        // struct component is copied, its Entity fields naming the client's ghosts. Input components are not copied:
+        // they come from their input buffers. Ghosts gone are destroyed.
         static void Mirror(EntityManager em, int networkId, Dictionary<int, Entity> sources)
         {
             var server = ServerWorld.EntityManager;
+            var (sent, received) = (Serializers(server), Serializers(em));
             var ghosts = Ghosts(em, false).Where(g => g.Item1.ghostId != 0).ToDictionary(g => g.Item1.ghostId, g => g.Item2);
             foreach (var id in ghosts.Keys.Except(sources.Keys).ToList())
             {
@@ -140,13 +144,93 @@ namespace Unity.NetCode
             {
                 var ghost = ghosts[id];
                 bool owned = server.HasComponent<GhostOwner>(source) && server.GetComponentData<GhostOwner>(source).NetworkId == networkId;
-                foreach (var type in server.ComponentTypesOf(source))
-                    if (type.IsValueType && typeof(IComponentData).IsAssignableFrom(type) && (em.Has(ghost, type)
-                            ? !(owned && typeof(IInputComponentData).IsAssignableFrom(type)) : spawned.Contains(id)))
+                foreach (var type in server.ComponentTypesOf(source).Where(t => em.Has(ghost, t) || spawned.Contains(id)))
+                {
+                    if (sent.TryGetValue(type, out var state))
+                    {
+                        if (state.SendToOwner.HasFlag(owned ? SendToOwnerType.SendToOwner : SendToOwnerType.SendToNonOwner))
+                            typeof(ClientServerBootstrap).GetMethod(typeof(IBufferElementData).IsAssignableFrom(type) ? nameof(ReplicateBuffer) : nameof(Replicate),
+                                BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(type).Invoke(null, new object[] { state, received[type], server, source, em, ghost });
+                    }
+                    else if (type.IsValueType && typeof(IComponentData).IsAssignableFrom(type) && !typeof(IInputComponentData).IsAssignableFrom(type))
                         em.SetBoxed(ghost, type, EntityRemap.Remap(server.GetBoxed(source, type), Map));
+                }
                 if (owned)
                     em.AddComponent<GhostOwnerIsLocal>(ghost);
             }
+        }
+
+        // The world's registered ghost component serializers that have their snapshot functions, by component type.
+        static Dictionary<Type, GhostComponentSerializer.State> Serializers(EntityManager em)
+        {
+            var serializers = new Dictionary<Type, GhostComponentSerializer.State>();
+            foreach (var state in em.CreateEntityQuery(typeof(GhostComponentSerializerCollectionData)).GetSingleton<GhostComponentSerializerCollectionData>().Serializers)
+                if (state.CopyToSnapshot.Invoke != null)
+                    serializers[state.ComponentType.GetManagedType()] = state;
+            return serializers;
+        }
+
+        // A component through the serializers, against a zero baseline: the server's Serialize (its CopyToSnapshot, then
+        // the change mask and the changed fields) into a stream, then the client's Deserialize and CopyFromSnapshot.
+        static unsafe void Replicate<T>(GhostComponentSerializer.State sent, GhostComponentSerializer.State received,
+            EntityManager server, Entity source, EntityManager client, Entity ghost) where T : unmanaged
+        {
+            int maskSize = (sent.ChangeMaskBits + 31) / 32 * 4, stride = maskSize + sent.SnapshotSize;
+            byte* snapshot = stackalloc byte[stride], zero = stackalloc byte[stride], receivedSnapshot = stackalloc byte[received.SnapshotSize];
+            var (component, baseline, serializerState) = (server.GetComponentData<T>(source), (IntPtr)zero, default(GhostSerializerState));
+            var writer = new DataStreamWriter(64, Allocator.Temp);
+            var model = StreamCompressionModel.Default;
+            sent.Serialize.Invoke((IntPtr)(&serializerState), (IntPtr)snapshot, maskSize, stride, 0, (IntPtr)(&component), 1, (IntPtr)(&baseline),
+                ref writer, ref model, IntPtr.Zero);
+            var reader = new DataStreamReader(writer.AsNativeArray());
+            uint mask = reader.ReadPackedUInt(model);
+            received.Deserialize.Invoke((IntPtr)receivedSnapshot, (IntPtr)(zero + maskSize), ref reader, ref model, (IntPtr)(&mask), 0);
+            var value = client.Has(ghost, typeof(T)) ? client.GetComponentData<T>(ghost) : default;
+            var deserializerState = default(GhostDeserializerState);
+            received.CopyFromSnapshot.Invoke((IntPtr)(&deserializerState), (IntPtr)receivedSnapshot, 0, received.SnapshotSize, (IntPtr)(&value),
+                received.ComponentSize, 1);
+            client.SetBoxed(ghost, typeof(T), value);
+        }
+
+        // A buffer whole, through the serializers: the server's SerializeBuffer (its elements' snapshots, then the length
+        // and each element's mask and fields against zero), then per element the client's Deserialize, then CopyFromSnapshot.
+        static unsafe void ReplicateBuffer<T>(GhostComponentSerializer.State sent, GhostComponentSerializer.State received,
+            EntityManager server, Entity source, EntityManager client, Entity ghost) where T : unmanaged
+        {
+            var elements = server.GetBuffer<T>(source).ToNativeArray(Allocator.Temp).m_Array;
+            int length = elements.Length, dynamicOffset = 0, dynamicSize = 0;
+            var (dynamicData, zero) = (new byte[length * sent.SnapshotSize], new byte[received.SnapshotSize]);
+            uint* slot = stackalloc uint[2];
+            var writer = new DataStreamWriter(64, Allocator.Temp);
+            var model = StreamCompressionModel.Default;
+            var serializerState = default(GhostSerializerState);
+            fixed (T* data = elements)
+            fixed (byte* dynamic = dynamicData)
+            {
+                var pointer = (IntPtr)data;
+                sent.SerializeBuffer.Invoke((IntPtr)(&serializerState), (IntPtr)slot, 0, 2 * sizeof(uint), 0, sent.ChangeMaskBits, (IntPtr)(&pointer),
+                    (IntPtr)(&length), 1, IntPtr.Zero, ref writer, ref model, IntPtr.Zero, (IntPtr)dynamic, ref dynamicOffset, (IntPtr)(&dynamicSize),
+                    dynamicData.Length);
+            }
+            var reader = new DataStreamReader(writer.AsNativeArray());
+            var values = new T[reader.ReadPackedUInt(model)];
+            var snapshots = new byte[values.Length * received.SnapshotSize];
+            var deserializerState = default(GhostDeserializerState);
+            fixed (byte* snapshot = snapshots, baseline = zero)
+            fixed (T* value = values)
+            {
+                for (int i = 0; i < values.Length; i++)
+                {
+                    uint mask = reader.ReadPackedUInt(model);
+                    received.Deserialize.Invoke((IntPtr)(snapshot + i * received.SnapshotSize), (IntPtr)baseline, ref reader, ref model, (IntPtr)(&mask), 0);
+                }
+                received.CopyFromSnapshot.Invoke((IntPtr)(&deserializerState), (IntPtr)snapshot, 0, received.SnapshotSize, (IntPtr)value,
+                    received.ComponentSize, values.Length);
+            }
+            var buffer = client.AddBuffer<T>(ghost);
+            buffer.Clear();
+            foreach (var value in values)
+                buffer.Add(value);
         }
 
         // The world's RPCs (an entity with SendRpcCommandRequest and one IRpcCommand), taken out of it.

@@ -205,9 +205,10 @@ namespace Unity.NetCode
         }
     }
 
-    // Server: the input buffer's element of the current tick goes into the input component.
+    // The input buffer's element of the current tick goes into the input component: on the server, and on a client for
+    // the ghosts of other players (their buffers replicated); a client's own ghosts keep the input it gives them.
     [UpdateInGroup(typeof(CopyCommandBufferToInputSystemGroup), OrderFirst = true)]
-    [WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation)]
+    [WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation | WorldSystemFilterFlags.ClientSimulation)]
     [UpdateBefore(typeof(PredictedFixedStepSimulationSystemGroup))]
     public struct ApplyCurrentInputBufferElementToInputDataSystem<TInputComponentData, TInputHelper> : ISystem
         where TInputComponentData : struct, IInputComponentData
@@ -218,7 +219,7 @@ namespace Unity.NetCode
         public void OnCreate(ref SystemState state)
         {
             m_Query = state.GetEntityQuery(new EntityQueryBuilder(Allocator.Temp).WithAllRW<TInputComponentData>()
-                .WithAll<InputBufferData<TInputComponentData>>());
+                .WithAll<InputBufferData<TInputComponentData>>().WithNone<GhostOwnerIsLocal>());
             state.RequireForUpdate(m_Query);
             state.RequireForUpdate<NetworkTime>();
         }

@@ -67,6 +67,7 @@ namespace Unity.NetCode
     [Flags]
     public enum SendToOwnerType
     {
+        SendToOwner = 1,
         SendToNonOwner = 2,
         All = 3,
     }
