@@ -53,16 +53,22 @@ public class SoulJobTests
         }
     }
 
-    [Fact]
-    public void InitialiseSoulGroup_AGroupThatLastsIsToldWhenToGo()
+    // A spawner at (4, 1, -4) whose group lasts that long, added to a started game: the group the server makes of it.
+    static Entity TimedGroup(int souls, float seconds)
     {
         Start(0);
         var em = Server.EntityManager;
         var spawner = em.CreateEntity();
-        em.AddComponentData(spawner, new SoulGroupInitialise { SoulAmount = 2, TimeLastsForSeconds = 3f });
+        em.AddComponentData(spawner, new SoulGroupInitialise { SoulAmount = souls, TimeLastsForSeconds = seconds });
         em.AddComponentData(spawner, new LocalToWorld { Value = new float4x4 { c3 = new float4(4f, 1f, -4f, 1f) } });
         Run(2);
-        var group = With(Server, typeof(SoulGroupTag)).Single(g => At(Server, g).Equals(new float3(4f, 1f, -4f)));
+        return With(Server, typeof(SoulGroupTag)).Single(g => At(Server, g).Equals(new float3(4f, 1f, -4f)));
+    }
+
+    [Fact]
+    public void InitialiseSoulGroup_AGroupThatLastsIsToldWhenToGo()
+    {
+        var group = TimedGroup(2, 3f);
         Assert.Equal(Server.Time.ElapsedTime + 3, Get<DestroySoulGroup>(Server, group).TimeToDestroyAt);
         Assert.Empty(With(Server, typeof(SoulGroupInitialise)));
     }
@@ -189,13 +195,9 @@ public class SoulJobTests
     [Fact]
     public void DestroySoulGroups_ATimedGroupsSoulsGoOnEveryClient_AndARequestForNoGroupIsConsumed()
     {
-        Start(0);
-        var em = Server.EntityManager;
-        var spawner = em.CreateEntity();
-        em.AddComponentData(spawner, new SoulGroupInitialise { SoulAmount = 4, TimeLastsForSeconds = 1.5f });
-        em.AddComponentData(spawner, new LocalToWorld { Value = new float4x4 { c3 = new float4(4f, 1f, -4f, 1f) } });
-        Run(4);
-        int id = Id(Server, With(Server, typeof(SoulGroupTag)).Single(g => At(Server, g).Equals(new float3(4f, 1f, -4f))));
+        var group = TimedGroup(4, 1.5f);
+        Run(2);
+        int id = Id(Server, group);
         foreach (var client in Clients)
             Assert.Equal(4, Souls(client, id).Length);
         Send(Server, new DestroySoulGroupRequestRPC { GroupToDestroyID = 99 });
