@@ -94,12 +94,13 @@ namespace Unity.NetCode
                 server.SetComponentData(entity, new GhostInstance { ghostId = ++s_LastGhostId, ghostType = ghost.ghostType });
             var rpcs = TakeRpcs(ServerWorld);
             var sources = Ghosts(server, false).ToDictionary(g => g.Item1.ghostId, g => g.Item2);
+            var serializers = Serializers(server);
             foreach (var client in ClientWorlds)
             {
                 if (!s_Connections.TryGetValue(client, out var connection))
                     continue;
                 if (server.HasComponent<NetworkStreamInGame>(connection.Server))
-                    Mirror(client.EntityManager, connection.Id, sources);
+                    Mirror(client.EntityManager, connection.Id, sources, serializers);
                 foreach (var (type, rpc, _) in rpcs.Where(r => r.Target == Entity.Null || r.Target == connection.Server))
                     Deliver(client.EntityManager, type, rpc, connection.Client);
             }
@@ -124,10 +125,10 @@ namespace Unity.NetCode
         // registered serializer when that has its snapshot functions and sends to this client (owner or not), else a
         // struct component is copied, its Entity fields naming the client's ghosts. Input components are not copied:
         // they come from their input buffers. Ghosts gone are destroyed.
-        static void Mirror(EntityManager em, int networkId, Dictionary<int, Entity> sources)
+        static void Mirror(EntityManager em, int networkId, Dictionary<int, Entity> sources, Dictionary<Type, GhostComponentSerializer.State> sent)
         {
             var server = ServerWorld.EntityManager;
-            var (sent, received) = (Serializers(server), Serializers(em));
+            var received = Serializers(em);
             var ghosts = Ghosts(em, false).Where(g => g.Item1.ghostId != 0).ToDictionary(g => g.Item1.ghostId, g => g.Item2);
             foreach (var id in ghosts.Keys.Except(sources.Keys).ToList())
             {
@@ -149,8 +150,8 @@ namespace Unity.NetCode
                     if (sent.TryGetValue(type, out var state))
                     {
                         if (state.SendToOwner.HasFlag(owned ? SendToOwnerType.SendToOwner : SendToOwnerType.SendToNonOwner))
-                            typeof(ClientServerBootstrap).GetMethod(typeof(IBufferElementData).IsAssignableFrom(type) ? nameof(ReplicateBuffer) : nameof(Replicate),
-                                BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(type).Invoke(null, new object[] { state, received[type], server, source, em, ghost });
+                            Call(typeof(IBufferElementData).IsAssignableFrom(type) ? nameof(ReplicateBuffer) : nameof(Replicate), new[] { type },
+                                state, received[type], server, source, em, ghost);
                     }
                     else if (type.IsValueType && typeof(IComponentData).IsAssignableFrom(type) && !typeof(IInputComponentData).IsAssignableFrom(type))
                         em.SetBoxed(ghost, type, EntityRemap.Remap(server.GetBoxed(source, type), Map));
@@ -255,8 +256,7 @@ namespace Unity.NetCode
                 s_RpcSerializers[type] = serializer = Implementing(typeof(IRpcCommandSerializer<>), type);
             if (serializer != null)
             {
-                typeof(ClientServerBootstrap).GetMethod(nameof(Receive), BindingFlags.NonPublic | BindingFlags.Static)
-                    .MakeGenericMethod(serializer, type).Invoke(null, new[] { em, rpc, connection });
+                Call(nameof(Receive), new[] { serializer, type }, em, rpc, connection);
                 return;
             }
             var entity = em.CreateEntity();
@@ -277,6 +277,10 @@ namespace Unity.NetCode
             default(TSerializer).CompileExecute().Invoke(ref parameters);
             parameters.CommandBuffer.Playback(em);
         }
+
+        // One of this class's generic methods, made for those types.
+        static void Call(string method, Type[] types, params object[] arguments) =>
+            typeof(ClientServerBootstrap).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(types).Invoke(null, arguments);
 
         // The type in the argument's assembly (where the generated code is) that implements generic<argument>.
         static Type Implementing(Type generic, Type argument)
