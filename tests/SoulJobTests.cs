@@ -4,6 +4,7 @@ using System.Linq;
 using Unity.Entities;
 using Unity.Mathematics;
 using Unity.NetCode;
+using Unity.Physics;
 using Unity.Transforms;
 using UnityEngine;
 using UnityEngine.VFX;
@@ -113,6 +114,20 @@ public class SoulJobTests
     }
 
     [Fact]
+    public void MoveSouls_TwoSoulsAtOnePoint_KeepAFiniteVelocity()
+    {
+        Start(3);
+        var client = Clients[0];
+        var souls = Souls(client, Loose());
+        client.EntityManager.SetComponentData(souls[1], Get<LocalTransform>(client, souls[0]));
+        foreach (var soul in souls.Take(2))
+            client.EntityManager.SetComponentData(soul, new PhysicsVelocity());
+        Run(1);
+        foreach (var velocity in souls.Select(soul => Get<PhysicsVelocity>(client, soul).Linear))
+            Assert.True(float.IsFinite(velocity.x + velocity.y + velocity.z), $"{velocity}");
+    }
+
+    [Fact]
     public void OrphanSouls_MakeANewGroupAtThePosition_ThatTheNamedGroupsSoulsMoveToOnEveryClient()
     {
         Start(3);
@@ -136,23 +151,59 @@ public class SoulJobTests
     }
 
     [Fact]
-    public void ChangeSoulGroup_OneSoulMovesOnItsClient_AndItsRequestMovesOneOnTheOtherClientOnly()
+    public void ChangeSoulGroup_SoulsMoveOnTheirClientInOneFrame_AndTheirRequestMovesAsManyOnTheOtherClientOnly()
     {
         Start(3);
         int loose = Loose(), mine = Player1sGroup();
         var sender = Clients[0];
+        void Move(int from, int to, int amount)
+        {
+            foreach (var soul in Souls(sender, from).Take(amount))
+                sender.EntityManager.AddComponentData(soul, new ChangeSoulGroup { SoulGroupToMoveTo = Ghost(sender, to) });
+            Send(sender, new ChangeSoulGroupRequestRPC { GroupIDFrom = from, GroupIDTo = to, Amount = amount });
+            Run(3);
+        }
         UIManager.Instance.SetSoulCount(-1);
-        sender.EntityManager.AddComponentData(Souls(sender, loose)[0], new ChangeSoulGroup { SoulGroupToMoveTo = Ghost(sender, mine) });
-        Send(sender, new ChangeSoulGroupRequestRPC { GroupIDFrom = loose, GroupIDTo = mine, Amount = 1 });
-        Run(3);
+        Move(loose, mine, 3);
+        Assert.Equal(3, UIManager.Instance.SoulCount);
+        Move(mine, loose, 1);
+        Assert.Equal(2, UIManager.Instance.SoulCount);
         foreach (var client in Clients)
         {
-            Assert.Equal(4, Souls(client, loose).Length);
-            var soul = Assert.Single(Souls(client, mine));
-            Assert.Equal(Ghost(client, mine), Get<SoulGroupMember>(client, soul).MyGroup);
-            Assert.Equal((Vector4)Color.red, Colour(client, soul));
+            Assert.Equal(3, Souls(client, loose).Length);
+            Assert.All(Souls(client, loose), soul => Assert.Equal(Ghost(client, loose), Get<SoulGroupMember>(client, soul).MyGroup));
+            Assert.Equal(2, Souls(client, mine).Length);
+            foreach (var soul in Souls(client, mine))
+            {
+                Assert.Equal(Ghost(client, mine), Get<SoulGroupMember>(client, soul).MyGroup);
+                Assert.Equal((Vector4)Color.red, Colour(client, soul));
+            }
         }
-        Assert.Equal(1, UIManager.Instance.SoulCount);
+        Assert.Empty(With(Server, typeof(DestroySoulGroup)));
+    }
+
+    [Fact]
+    public void ChangeSoulGroup_QueuedRequestsMoveWhatTheGroupHoldsAtTheirTurn_CountingTheLocalPlayersSouls_AndOneForAGroupNotThereWaits()
+    {
+        Start(3);
+        int loose = Loose(), mine = Player1sGroup();
+        Send(Server, new ChangeSoulGroupRequestRPC { GroupIDFrom = 99, GroupIDTo = mine, Amount = 1 });
+        Send(Server, new ChangeSoulGroupRequestRPC { GroupIDFrom = loose, GroupIDTo = mine, Amount = 3 });
+        Send(Server, new ChangeSoulGroupRequestRPC { GroupIDFrom = mine, GroupIDTo = loose, Amount = 1 });
+        Send(Server, new ChangeSoulGroupRequestRPC { GroupIDFrom = loose, GroupIDTo = mine, Amount = 9 });
+        var counts = new int[3];
+        Run(1);
+        for (int i = 0; i < 3; i++)
+        {
+            Run(1);
+            counts[i] = UIManager.Instance.SoulCount;
+        }
+        Assert.Equal(new[] { 3, 2, 5 }, counts);
+        foreach (var client in Clients)
+        {
+            Assert.Equal(5, Souls(client, mine).Distinct().Count(soul => Get<SoulGroupMember>(client, soul).MyGroup == Ghost(client, mine)));
+            Assert.Equal(99, Get<ChangeSoulGroupRequestRPC>(client, Assert.Single(With(client, typeof(ChangeSoulGroupRequestRPC)))).GroupIDFrom);
+        }
     }
 
     [Fact]

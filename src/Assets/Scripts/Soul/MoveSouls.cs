@@ -76,7 +76,7 @@ public partial struct MoveSoulJob : IJobEntity
         NativeArray<SoulBufferElement> array = souls.ToNativeArray(Allocator.Temp);
         foreach (var item in souls)
         {
-            if (item.Soul != entity)
+            if (item.Soul != entity && !SoulPositions[item.Soul].Equals(transform.Position))
             {
                 float3 otherPosition = SoulPositions[item.Soul];
 

@@ -59,16 +59,18 @@ public partial class OrphanSoulsServerSystem : SystemBase
         }
 
         //Foreach request
-        foreach ((RefRO<ReceiveRpcCommandRequest> receiveRequest, RefRO<OrphanSoulsRequestRPC> request, Entity entity) in
-            SystemAPI.Query<RefRO<ReceiveRpcCommandRequest>, RefRO<OrphanSoulsRequestRPC>>().WithEntityAccess())
+        foreach (Entity entity in
+            SystemAPI.QueryBuilder().WithAll<ReceiveRpcCommandRequest>().WithAll<OrphanSoulsRequestRPC>().Build().ToEntityArray(Allocator.Temp))
         {
+            OrphanSoulsRequestRPC request = EntityManager.GetComponentData<OrphanSoulsRequestRPC>(entity);
+
             //Instantiates the group prefab
             Entity newGroupToSummon = EntityManager.Instantiate(SystemAPI.GetSingleton<EntitySpawnerPrefabs>().SoulGroupPrefabEntity);
 
             //Sets transform component
             ecb.SetComponent(newGroupToSummon, new LocalTransform
             {
-                Position = request.ValueRO.Position,
+                Position = request.Position,
                 Scale = 1,
                 Rotation = quaternion.identity,
             }
@@ -76,8 +78,8 @@ public partial class OrphanSoulsServerSystem : SystemBase
 
             //Enques values
             NewGroupQueue.Enqueue(newGroupToSummon);
-            GroupQueue.Enqueue(request.ValueRO.GroupID);
-            AmountQueue.Enqueue(request.ValueRO.Amount);
+            GroupQueue.Enqueue(request.GroupID);
+            AmountQueue.Enqueue(request.Amount);
 
             //Destroys the request
             ecb.DestroyEntity(entity);

@@ -47,7 +47,7 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
             arr.Dispose();
 
             //Add child to new group
-            ecb.AppendToBuffer(newGroup, new SoulBufferElement { Soul = entity });
+            GetBuffer<SoulBufferElement>(newGroup).Add(new SoulBufferElement { Soul = entity });
 
             //Change group
             soulGroupMember.ValueRW.MyGroup = newGroup;
@@ -67,19 +67,19 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
             {
                 foreach (var item in newChildBuffer)
                 {
-                    ecb.AppendToBuffer(oldGroup, new SoulBufferElement { Soul = item });
+                    children.Add(new SoulBufferElement { Soul = item });
                 }
             }
 
             //Change UI
             if (GetComponent<SoulGroupTarget>(newGroup).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(newGroup).MyTarget))
             {
-                UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(newGroup).Length + 1);
+                UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(newGroup).Length);
             }
 
             if (GetComponent<SoulGroupTarget>(oldGroup).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(oldGroup).MyTarget))
             {
-                UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(oldGroup).Length + 1);
+                UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(oldGroup).Length);
             }
             newChildBuffer.Dispose();
 
@@ -96,6 +96,7 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
             DynamicBuffer<SoulBufferElement> what = GetBuffer<SoulBufferElement>(jumpFrom);
 
             NativeArray<SoulBufferElement> arr = what.ToNativeArray(Allocator.Temp);
+            data.AmountOfSoulsToMove = math.min(data.AmountOfSoulsToMove, arr.Length);
 
             NativeArray<Entity> died = new(arr.Length, Allocator.Temp);
 
@@ -142,12 +143,12 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
             //Change UI
             if(GetComponent<SoulGroupTarget>(jumpTo).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(jumpTo).MyTarget))
             {
-                UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(jumpTo).Length + 1);
+                UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(jumpTo).Length + data.AmountOfSoulsToMove);
             }
 
             if (GetComponent<SoulGroupTarget>(jumpFrom).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(jumpFrom).MyTarget))
             {
-                UIManager.Instance.SetSoulCount(GetBuffer<SoulBufferElement>(jumpFrom).Length + 1);
+                UIManager.Instance.SetSoulCount(mergeTo.Length);
             }
             mergeTo.Dispose();
             died.Dispose();
@@ -169,6 +170,8 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
                 }
             }
 
+            if (jumpFrom == Entity.Null || jumpTo == Entity.Null) continue; //Waits for both groups to arrive
+
             if (!HasBuffer<SoulBufferElement>(jumpFrom))
             {
                 ecb.AddBuffer<SoulBufferElement>(jumpFrom);
@@ -184,7 +187,7 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
             {
                 SoulGroupToMoveFrom = jumpFrom,
                 SoulGroupToMoveTo = jumpTo,
-                AmountOfSoulsToMove = math.min(changeSoulGroupRPC.ValueRO.Amount, GetBuffer<SoulBufferElement>(jumpFrom).Length)
+                AmountOfSoulsToMove = changeSoulGroupRPC.ValueRO.Amount
             });
 
             //Destroy request
