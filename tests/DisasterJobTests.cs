@@ -89,7 +89,7 @@ public class DisasterJobTests
     }
 
     [Fact]
-    public void TriggerDisaster_WithoutAPrefabForTheType_LogsAnErrorAndSpawnsNothing()
+    public void TriggerDisaster_WithoutAPrefabForTheType_LogsAnErrorOnceAndSpawnsNothing_ThenGoesOn()
     {
         Start(2);
         foreach (var client in Clients)
@@ -100,10 +100,18 @@ public class DisasterJobTests
             Set(client, holder, prefabs);
         }
         StartDisaster(DisasterType.Tornado, 30f);
-        var (_, errors) = Logged(1);
+        StartDisaster(DisasterType.LavaFlood, 30f);
+        var music = Clients[0].EntityManager.CreateEntity();
+        Clients[0].EntityManager.AddComponentData(music, new PlayFightMusicAt());
+        var (log, errors) = Logged(2);
         Assert.Equal(2, Count(errors, "Disaster prefab is null can't spawn Disaster"));
+        Assert.Equal(2, Count(log, "The Floor is LAVA!"));
+        Assert.False(Clients[0].EntityManager.Exists(music));
         foreach (var client in Clients)
-            Assert.Empty(With(client, typeof(DisasterData)));
+        {
+            Assert.Equal(DisasterType.LavaFlood, Get<DisasterData>(client, Assert.Single(With(client, typeof(DisasterData)))).MyDisasterType);
+            Assert.Empty(With(client, typeof(StartDisasterRequestRPC)));
+        }
     }
 
     [Fact]
@@ -112,7 +120,7 @@ public class DisasterJobTests
         Start(1);
         double start = Started(DisasterType.MeteorShower, 7.5f);
         var meteors = Appearing<MeteorData>(540, start);
-        var angle = new float3(15, 35, 0);
+        var angle = math.normalize(new float3(15, 35, 0));
         Assert.Equal(meteors[0], meteors[1]);
         Assert.Equal(2, meteors[0].Count);
         Assert.Equal(6, meteors[0][0].At, 6);
@@ -174,6 +182,7 @@ public class DisasterJobTests
         var turned = Get<LocalTransform>(Server, player1);
         turned.Rotation = quaternion.EulerXYZ(new float3(0, MathF.PI / 2, 0));
         Set(Server, player1, turned);
+        EditLava(lava => { (lava.StartPointZ, lava.LavaHeightYZ) = (5, 5); return lava; });
         StartDisaster(DisasterType.LavaFlood, 30f);
         Run(1);
         var spawned = Clients.Select(Lava).ToArray();
@@ -182,19 +191,19 @@ public class DisasterJobTests
         {
             Assert.False(Clients[c].EntityManager.Exists(spawned[c]));
             var data = Get<LavaFloodDisasterData>(Clients[c], Lava(Clients[c]));
-            Assert.Equal((1, 0.5f, 60f, 10), (data.SwapEntitySwitch, data.LavaHeightYZ, data.EndPointZ, data.ForceValue));
+            Assert.Equal((1, 5.5f, 5f, 60f, 10), (data.SwapEntitySwitch, data.LavaHeightYZ, data.StartPointZ, data.EndPointZ, data.ForceValue));
         }
         Run(20);
         foreach (var client in Clients)
         {
             var lava = Lava(client);
             float height = 0.5f + 20 * 30f / 60;
-            Assert.Equal(height, Get<LavaFloodDisasterData>(client, lava).LavaHeightYZ, 4);
+            Assert.Equal(5 + height, Get<LavaFloodDisasterData>(client, lava).LavaHeightYZ, 4);
             var camera = Get<LocalTransform>(client, Assert.Single(With(client, typeof(PlayerCameraFollowTarget)))).Position;
             var forward = Get<LocalTransform>(client, Assert.Single(With(client, typeof(Player), typeof(GhostOwnerIsLocal)))).Forward();
             var transform = Get<LocalTransform>(client, lava);
-            Assert.Equal(height / 60, transform.Scale, 4);
-            var expected = new float3(camera.x, 0, camera.z) + forward * height / 2;
+            Assert.Equal(height / 55, transform.Scale, 4);
+            var expected = new float3(camera.x, 5, camera.z) + forward * height / 2;
             Assert.True(math.distance(expected, transform.Position) < 1e-3f, $"{transform.Position} is not {expected}");
             Assert.Equal(DisasterState.Evolved, Get<DisasterData>(client, lava).State);
         }
@@ -246,17 +255,29 @@ public class DisasterJobTests
     }
 
     [Fact]
-    public void LavaFlood_IsTerminated_WhenItsPositionPassesEndPointZ()
+    public void LavaFlood_IsTerminated_WhenItHasRisenToEndPointZ()
     {
         Start(2);
-        EditLava(lava => { lava.EndPointZ = -10; return lava; });
         StartDisaster(DisasterType.LavaFlood, 30f);
-        Run(3);
+        Run(120);
+        Assert.All(Clients, client => Assert.Equal(DisasterState.Evolved, Get<DisasterData>(client, Lava(client)).State));
+        Run(1);
         foreach (var client in Clients)
         {
             var lava = Lava(client);
-            Assert.True(Get<LocalTransform>(client, lava).Position.y > -10);
+            Assert.Equal(60f, Get<LavaFloodDisasterData>(client, lava).LavaHeightYZ);
             Assert.Equal(DisasterState.Terminated, Get<DisasterData>(client, lava).State);
         }
+    }
+
+    [Fact]
+    public void LavaFlood_WithNoSoulAccount_StillDamagesThePlayerItReaches()
+    {
+        Start(2);
+        foreach (var client in Clients)
+            client.EntityManager.DestroyEntity(Assert.Single(With(client, typeof(TotalPlayerCount))));
+        StartDisaster(DisasterType.LavaFlood, 30f);
+        Run(101);
+        Assert.All(Clients, client => Assert.Equal(90, Get<Player>(client, Owned<Player>(client, 1)).Hp));
     }
 }

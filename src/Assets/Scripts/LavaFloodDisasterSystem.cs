@@ -22,6 +22,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
         var soulBufferLookup = SystemAPI.GetBufferLookup<SoulBufferElement>(false);
         var soulGroupLookup = SystemAPI.GetComponentLookup<PlayerSoulGroup>(true);
         var localTransformLookup = SystemAPI.GetComponentLookup<LocalTransform>(true);
+        var ecb = new EntityCommandBuffer(Allocator.Temp);
 
         foreach (var (disasterData, lavaFlood, disasterTransform, entity) in 
             SystemAPI.Query<RefRO<DisasterData>, RefRW<LavaFloodDisasterData>, RefRW<LocalTransform>>().WithEntityAccess())
@@ -41,27 +42,29 @@ public partial class LavaFloodDisasterSystem : SystemBase
             if (lavaFlood.ValueRO.SwapEntitySwitch == 0 && lavaFlood.ValueRO.SwapEntityPrefab != Entity.Null && disasterData.ValueRO.State == DisasterState.Evolved)
             {
                 // 清除原位置的Lava实体
-                state.EntityManager.DestroyEntity(entity);
+                ecb.DestroyEntity(entity);
                 // 生成箱子用来做洪流显示
-                var lavaEntity = state.EntityManager.Instantiate(lavaFlood.ValueRO.SwapEntityPrefab);
-                state.EntityManager.SetComponentData(lavaEntity, new LocalTransform
+                var lavaEntity = ecb.Instantiate(lavaFlood.ValueRO.SwapEntityPrefab);
+                ecb.SetComponent(lavaEntity, new LocalTransform
                 {
                     Position = disasterTransform.ValueRW.Position,
                     Rotation = disasterTransform.ValueRW.Rotation,
                     Scale = disasterTransform.ValueRW.Scale
                 });
-                state.EntityManager.SetComponentData(lavaEntity, new LavaFloodDisasterData
+                ecb.SetComponent(lavaEntity, new LavaFloodDisasterData
                 {
                     ForceValue = lavaFlood.ValueRO.ForceValue,
                     RisingSpeed = lavaFlood.ValueRO.RisingSpeed,
                     StartPointZ = minZ,
                     EndPointZ = maxZ,
-                    LavaHeightYZ = leftDistance,
+                    LavaHeightYZ = minZ + leftDistance,
                     BeginPoint = lavaFlood.ValueRO.BeginPoint,
                     SwapEntityPrefab = lavaFlood.ValueRO.SwapEntityPrefab,
                     SoulPrefab = lavaFlood.ValueRO.SoulPrefab,
                     SwapEntitySwitch = 1,
                 });
+                ecb.Playback(state.EntityManager);
+                ecb.Dispose();
                 return;
             }
             float3 oldScale = disasterTransform.ValueRW.Scale;
@@ -83,7 +86,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
                         {
                             if (newHeight < 50.0f) continue;
 
-                            var soulBuffer = GetOrAddSoulBuffer(ref state);                            
+                            var soulBuffer = GetOrAddSoulBuffer(ref state, ecb);                            
                             // 获取该玩家的网络 ID (NetworkId) 传入身份映射
                             var ghost = ghostLookup[playerEntity];
                             // 寻找该玩家专属的扇形池
@@ -94,14 +97,14 @@ public partial class LavaFloodDisasterSystem : SystemBase
                                 
                                 var sender = new Random((uint)entity.Index + (uint)ghost.ghostId);
                                 int _damage = lavaFlood.ValueRO.ForceValue;
-                                var startEntity = state.EntityManager.Instantiate(lavaFlood.ValueRO.SoulPrefab);
+                                var startEntity = ecb.Instantiate(lavaFlood.ValueRO.SoulPrefab);
                                 var startLocalTransform = localTransformLookup[playerEntity];
                                 float3 ipos = startLocalTransform.Position;
                                 float rasiclXZ= (lavaFlood.ValueRO.RandomYZRange.y-lavaFlood.ValueRO.RandomYZRange.x) * sender.NextFloat() + lavaFlood.ValueRO.RandomYZRange.x;
                                 if (ipos.x > 50.0f) ipos.x= -rasiclXZ;
                                 else if (ipos.x < 50.0f) ipos.x=  rasiclXZ;
                                 ipos.y +=  lavaFlood.ValueRO.RandomRangeY;                                
-                                state.EntityManager.SetComponentData(startEntity, new LocalTransform
+                                ecb.SetComponent(startEntity, new LocalTransform
                                 {
                                     Position = ipos,
                                     Rotation = quaternion.identity,
@@ -109,7 +112,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
                                 });
                                 
                                 // 注入图纸 (SoulRequest)
-                                state.EntityManager.AddComponentData(startEntity, new SoulRequest
+                                ecb.AddComponent(startEntity, new SoulRequest
                                 {
                                     TargetPool = pool,
                                     DropAmount = lavaFlood.ValueRO.GetSoulUIData,
@@ -132,12 +135,12 @@ public partial class LavaFloodDisasterSystem : SystemBase
                                 
                                 // 灵魂收集中心处理灵魂搜集
                                 var splitBufferIndex = lavaFlood.ValueRO.SoulNumber;
-                                var bodyPartCount = soulBuffer[playerData.ValueRO.SoulGroup].Part.Length;
+                                var bodyPartCount = playerData.ValueRO.SoulGroup < soulBuffer.Length ? soulBuffer[playerData.ValueRO.SoulGroup].Part.Length : 0;
                                 for (int k = splitBufferIndex + 1; k < bodyPartCount; k++)
                                 {
                                     if (soulBuffer[playerData.ValueRO.SoulGroup].Part[k].SoulEntity != Entity.Null) 
                                     {
-                                        state.EntityManager.AddComponent<ContinuesExtraction>(soulBuffer[playerData.ValueRO.SoulGroup].Part[k].SoulEntity);
+                                        ecb.AddComponent<ContinuesExtraction>(soulBuffer[playerData.ValueRO.SoulGroup].Part[k].SoulEntity);
                                         state.EntityManager.SetComponentData(soulBuffer[playerData.ValueRO.SoulGroup].Part[k].SoulEntity, new Chaos
                                         {
                                             Value = 0.0001f,
@@ -189,16 +192,18 @@ public partial class LavaFloodDisasterSystem : SystemBase
                         break;
                 }
             }
-            if (finalPos.y > maxZ)
+            if (lavaFlood.ValueRO.LavaHeightYZ >= maxZ)
             {
                 var terminatedData = disasterData.ValueRO;
                 terminatedData.State = DisasterState.Terminated;
                 state.EntityManager.SetComponentData(entity, terminatedData);
             }
         }
+        ecb.Playback(state.EntityManager);
+        ecb.Dispose();
     }
     // 提取兼容缓冲区的重复逻辑
-    private DynamicBuffer<SoulBufferElement> GetOrAddSoulBuffer(ref SystemState state)
+    private DynamicBuffer<SoulBufferElement> GetOrAddSoulBuffer(ref SystemState state, EntityCommandBuffer ecb)
     {
         var query = new EntityQueryBuilder(Allocator.Temp)
             .WithAll<SoulBufferElement>()
@@ -222,11 +227,11 @@ public partial class LavaFloodDisasterSystem : SystemBase
             return soulBuffer;
         }
 
-        // 如果实在没有，记得释放临时内存块并通过状态机 AddBuffer
+        // 如果实在没有，记得释放临时内存块并通过命令缓冲 AddBuffer
         entities.Dispose();
         state.RequireForUpdate(query);
-        var fallbackEntity = state.EntityManager.CreateEntity();
-        return state.EntityManager.AddBuffer<SoulBufferElement>(fallbackEntity);
+        var fallbackEntity = ecb.CreateEntity();
+        return ecb.AddBuffer<SoulBufferElement>(fallbackEntity);
     }
     (float, float3, float3) calculateTransform(float3 scale, float leftDistance, float minZ, float maxZ, WorldUnmanaged worldUnmanaged)
     {

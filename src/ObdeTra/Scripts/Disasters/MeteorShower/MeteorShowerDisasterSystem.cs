@@ -111,7 +111,7 @@ public partial class MeteorShowerDisasterSystem : SystemBase
     private Entity _meteorPrefab = Entity.Null;
     private NativeHashMap<double, float3> _upcomingMeteorSpawns = new NativeHashMap<double, float3>(500, Allocator.Persistent);
         
-    private readonly float3 _meteorAngle = new float3(15, 35, 0);
+    private readonly float3 _meteorAngle = math.normalize(new float3(15, 35, 0));
     private readonly float _meteorSpeed = 2.5f;
         
     private readonly double _firstMeteorDelaySeconds = 6;

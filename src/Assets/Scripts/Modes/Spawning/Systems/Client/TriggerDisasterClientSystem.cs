@@ -46,6 +46,7 @@ public partial class TriggerDisasterClientSystem : SystemBase
 
     protected override void OnUpdate()
     {
+        EntityCommandBuffer ecb = new EntityCommandBuffer(Allocator.Temp);
         foreach (var (receiveRpcCommandRequestSrc, startDisasterRequestRpcCommand, entity) in
                  SystemAPI.Query<RefRO<ReceiveRpcCommandRequest>, RefRO<StartDisasterRequestRPC>>().WithEntityAccess())
         {
@@ -55,7 +56,8 @@ public partial class TriggerDisasterClientSystem : SystemBase
             if (disasterPrefab == Entity.Null)
             {
                 Debug.LogError("Disaster prefab is null can't spawn Disaster");
-                return;
+                ecb.DestroyEntity(rpcEntity);
+                continue;
             }
 
             if (SystemAPI.GetComponentLookup<DisasterData>(true).TryGetComponent(disasterPrefab, out DisasterData disasterData))
@@ -63,8 +65,8 @@ public partial class TriggerDisasterClientSystem : SystemBase
                 disasterData.IsActive = true;
             }
 
-            Entity spawnedDisaster = EntityManager.Instantiate(disasterPrefab);
-            EntityManager.SetComponentData(spawnedDisaster, new DisasterData
+            Entity spawnedDisaster = ecb.Instantiate(disasterPrefab);
+            ecb.SetComponent(spawnedDisaster, new DisasterData
             {
                 MyDisasterType = startDisasterRequestRpcCommand.ValueRO.DisasterType,
                 TimeLastsForSeconds = startDisasterRequestRpcCommand.ValueRO.DisasterDurationSeconds,
@@ -80,14 +82,17 @@ public partial class TriggerDisasterClientSystem : SystemBase
 #endif
 
             Debug.Log("Disaster started");
-            EntityManager.DestroyEntity(rpcEntity);
+            ecb.DestroyEntity(rpcEntity);
         }
 
         foreach (var (playFightMusicAt, entity) in SystemAPI.Query<RefRO<PlayFightMusicAt>>().WithEntityAccess())
         {
             Entity rpcEntity = entity;
             Debug.Log($"PlayFightMusicAt called at {playFightMusicAt.ValueRO.Position}");
-            EntityManager.DestroyEntity(rpcEntity);
+            ecb.DestroyEntity(rpcEntity);
         }
+
+        ecb.Playback(EntityManager);
+        ecb.Dispose();
     }
 }
