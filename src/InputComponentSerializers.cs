@@ -78,10 +78,10 @@ namespace Assembly_CSharp.Generated
                 SendTypeOptimization = global::Unity.NetCode.GhostSendType.AllClients,
                 SendForChildEntities = 0,
                 IsDefaultSerializer = 1,
-                IsInputComponent = 1,
-                IsInputBuffer = 0,
+                IsInputComponent = 0,
+                IsInputBuffer = 1,
                 IsTestVariant = 0,
-                HasDontSupportPrefabOverridesAttribute = 0
+                HasDontSupportPrefabOverridesAttribute = 1
             };
             componentTypes.AddSerializationStrategy(ref serializer);
             serializer = new global::Unity.NetCode.ComponentTypeSerializationStrategy

@@ -115,6 +115,12 @@ public unsafe class GeneratedCodeTests
         var data = server.EntityManager.CreateEntityQuery(typeof(GhostComponentSerializerCollectionData)).GetSingleton<GhostComponentSerializerCollectionData>();
         Assert.Equal(8, data.SerializationStrategies.Length);
         Assert.Equal(5, data.Serializers.Length);
+        for (int i = 0; i < data.SerializationStrategies.Length; i++)
+        {
+            var strategy = data.SerializationStrategies[i];
+            if (strategy.Component.GetManagedType() == typeof(InputBuffer) || strategy.Component.GetManagedType() == typeof(SettingsBuffer))
+                Assert.Equal((0, 1, 1), ((int)strategy.IsInputComponent, (int)strategy.IsInputBuffer, (int)strategy.HasDontSupportPrefabOverridesAttribute));
+        }
         for (int i = 0; i < data.Serializers.Length; i++)
         {
             var strategy = data.SerializationStrategies[data.Serializers[i].SerializationStrategyIndex];

@@ -256,7 +256,7 @@ public class PlayerJobTests : IDisposable
     }
 
     [Fact]
-    public void FreezeRotation_MakesTheTaggedBodyKinematic()
+    public void FreezeRotation_LocksOnlyTheTaggedBodysRotation()
     {
         Start(1);
         var em = Server.EntityManager;
@@ -267,7 +267,7 @@ public class PlayerJobTests : IDisposable
         var free = em.CreateEntity();
         em.AddComponentData(free, body);
         Run(1);
-        Assert.Equal(PhysicsMass.CreateKinematic(MassProperties.UnitSphere), Get<PhysicsMass>(Server, tagged));
+        Assert.Equal(new PhysicsMass { InverseMass = 1f }, Get<PhysicsMass>(Server, tagged));
         Assert.Equal(body, Get<PhysicsMass>(Server, free));
     }
 }

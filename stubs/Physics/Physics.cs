@@ -13,18 +13,10 @@ namespace Unity.Physics
         public float3 Linear;
     }
 
-    public struct MassProperties
-    {
-        public static readonly MassProperties UnitSphere;
-    }
-
     public struct PhysicsMass : IComponentData
     {
         public float InverseMass;
         public float3 InverseInertia;
-
-        // Kinematic: infinite mass and inertia, whatever the shape.
-        public static PhysicsMass CreateKinematic(MassProperties massProperties) => new PhysicsMass();
     }
 
     public struct CollisionFilter

@@ -12,7 +12,6 @@ partial struct PlayerAnimatorSystem : ISystem
         state.RequireForUpdate<ClientPlayerInput>();
     }
 
-    [BurstCompile]
     public void OnUpdate(ref SystemState state)
     {
         foreach (var (input, animator) in SystemAPI.Query<RefRW<ClientPlayerInput>, UnityEngineComponent<Animator>>().WithNone<GhostOwnerIsLocal>())

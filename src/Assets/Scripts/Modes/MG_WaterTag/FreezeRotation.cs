@@ -1,5 +1,6 @@
 using Unity.Burst;
 using Unity.Entities;
+using Unity.Mathematics;
 using Unity.Physics;
 
 [BurstCompile]
@@ -11,7 +12,7 @@ public partial struct FreezeRotation : ISystem
         foreach (var (_, physicsMass, entity) in SystemAPI
                      .Query<RefRO<FreezeRotationTag>, RefRW<Unity.Physics.PhysicsMass>>().WithEntityAccess())
         {
-            state.EntityManager.SetComponentData(entity, PhysicsMass.CreateKinematic(MassProperties.UnitSphere));
+            physicsMass.ValueRW.InverseInertia = float3.zero;
         }
     }
 }

@@ -34,7 +34,7 @@ public partial class SetupPlayerClientSystem : SystemBase {
                .WithAll<GhostOwnerIsLocal>()) {
       if (_cameraPrefabEntity != Entity.Null) {
         var cameraEntity = ecb.Instantiate(_cameraPrefabEntity);
-        ecb.SetName(_cameraPrefabEntity, "Spectator Camera");
+        ecb.SetName(cameraEntity, "Spectator Camera");
 
         // Note that we track ownership using the player's ghost entity, so this makes the camera ours
         ecb.AddComponent(cameraEntity, new PlayerCameraFollowTarget {

@@ -27,7 +27,7 @@ public partial class SpawnSoulWorldColliderClientSystem : SystemBase {
                .WithAll<GhostOwnerIsLocal>()
                .WithNone<SoulWorldCollider>()) {
       var playerEntityMainWorld = ecb.Instantiate(playerWorldCollider);
-      ecb.SetName(playerWorldCollider, "Player Collider");
+      ecb.SetName(playerEntityMainWorld, "Player Collider");
 
       ecb.AddComponent(playerEntity, new SoulWorldCollider{
         ColliderEntity = playerEntityMainWorld,
