@@ -118,7 +118,8 @@ public unsafe class GeneratedCodeTests
         for (int i = 0; i < data.SerializationStrategies.Length; i++)
         {
             var strategy = data.SerializationStrategies[i];
-            if (strategy.Component.GetManagedType() == typeof(InputBuffer) || strategy.Component.GetManagedType() == typeof(SettingsBuffer))
+            var type = strategy.Component.GetManagedType();
+            if (type == typeof(InputBuffer) || type == typeof(SettingsBuffer))
                 Assert.Equal((0, 1, 1), ((int)strategy.IsInputComponent, (int)strategy.IsInputBuffer, (int)strategy.HasDontSupportPrefabOverridesAttribute));
         }
         for (int i = 0; i < data.Serializers.Length; i++)

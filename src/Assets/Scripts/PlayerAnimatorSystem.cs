@@ -1,5 +1,4 @@
 using UnityEngine;
-using Unity.Burst;
 using Unity.Entities;
 using Unity.NetCode;
 using Unity.Transforms;

@@ -9,8 +9,8 @@ public partial struct FreezeRotation : ISystem
     [BurstCompile]
     public void OnUpdate(ref SystemState state)
     {
-        foreach (var (_, physicsMass, entity) in SystemAPI
-                     .Query<RefRO<FreezeRotationTag>, RefRW<Unity.Physics.PhysicsMass>>().WithEntityAccess())
+        foreach (var (_, physicsMass) in SystemAPI
+                     .Query<RefRO<FreezeRotationTag>, RefRW<Unity.Physics.PhysicsMass>>())
         {
             physicsMass.ValueRW.InverseInertia = float3.zero;
         }
