@@ -15,10 +15,10 @@ public struct LavaFloodDisasterData : IComponentData
     public int SwapEntitySwitch;
     public int ForceValue;
     public int SoulNumber;
-    public int GetSoulUIData;
+    public int DropAmount;
     public Entity SwapEntityPrefab;
     public Entity SoulPrefab;
-    public float2 RandomYZRange;
+    public float2 RandomRangeYZ;
     public float3 BeginPoint;
     public float SpiralData;
 }
@@ -62,7 +62,7 @@ public struct Chaos : IComponentData
     public float Duration;
     public float ActualDuration;
     public float SpiralData;
-    public Random sender;
+    public Random Random;
 }
 
 public struct TotalPlayerCount : IComponentData

@@ -27,18 +27,18 @@ public partial class LavaFloodDisasterSystem : SystemBase
         foreach (var (disasterData, lavaFlood, disasterTransform, entity) in 
             SystemAPI.Query<RefRO<DisasterData>, RefRW<LavaFloodDisasterData>, RefRW<LocalTransform>>().WithEntityAccess())
         {
-            // 指令 1：读时间增加高度
+            // 读时间增加高度
             float newHeight = lavaFlood.ValueRO.LavaHeightYZ + lavaFlood.ValueRO.RisingSpeed * dt;
             float minZ = lavaFlood.ValueRO.StartPointZ;
             float maxZ = lavaFlood.ValueRO.EndPointZ;
 
-            // 指令 2：计算底部起始点与当前高度的投影距离
+            // 计算底部起始点与当前高度的投影距离
             float leftDistance = newHeight - minZ;
-            // 指令 3：超过最大距离的break掉
+            // 超过最大距离的break掉
             leftDistance = math.min(leftDistance, maxZ - minZ);
             lavaFlood.ValueRW.LavaHeightYZ = minZ + leftDistance;
 
-            // 指令 4：根据比例计算和适配洪流尺寸  
+            // 根据比例计算和适配洪流尺寸  
             if (lavaFlood.ValueRO.SwapEntitySwitch == 0 && lavaFlood.ValueRO.SwapEntityPrefab != Entity.Null && disasterData.ValueRO.State == DisasterState.Evolved)
             {
                 // 清除原位置的Lava实体
@@ -75,7 +75,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
             disasterTransform.ValueRW.Position = finalPos;
             disasterTransform.ValueRW.Scale = finalScale.z;
 
-            // 指令 5：急剧投影查询，确定被吞没的具体玩家
+            // 急剧投影查询，确定被吞没的具体玩家
             foreach (var (playerData, playerTransform, playerEntity) in SystemAPI.Query<RefRW<Player>, RefRO<LocalTransform>>().WithEntityAccess())
             {
                 switch (playerData.ValueRO.SoulGroup)
@@ -95,14 +95,14 @@ public partial class LavaFloodDisasterSystem : SystemBase
                             if (pool != Entity.Null)
                             {
                                 
-                                var sender = new Random((uint)entity.Index + (uint)ghost.ghostId);
-                                int _damage = lavaFlood.ValueRO.ForceValue;
+                                var random = new Random((uint)entity.Index + (uint)ghost.ghostId);
+                                int damage = lavaFlood.ValueRO.ForceValue;
                                 var startEntity = ecb.Instantiate(lavaFlood.ValueRO.SoulPrefab);
                                 var startLocalTransform = localTransformLookup[playerEntity];
                                 float3 ipos = startLocalTransform.Position;
-                                float rasiclXZ= (lavaFlood.ValueRO.RandomYZRange.y-lavaFlood.ValueRO.RandomYZRange.x) * sender.NextFloat() + lavaFlood.ValueRO.RandomYZRange.x;
-                                if (ipos.x > 50.0f) ipos.x= -rasiclXZ;
-                                else if (ipos.x < 50.0f) ipos.x=  rasiclXZ;
+                                float randomXZ= (lavaFlood.ValueRO.RandomRangeYZ.y-lavaFlood.ValueRO.RandomRangeYZ.x) * random.NextFloat() + lavaFlood.ValueRO.RandomRangeYZ.x;
+                                if (ipos.x > 50.0f) ipos.x= -randomXZ;
+                                else if (ipos.x < 50.0f) ipos.x=  randomXZ;
                                 ipos.y +=  lavaFlood.ValueRO.RandomRangeY;                                
                                 ecb.SetComponent(startEntity, new LocalTransform
                                 {
@@ -115,7 +115,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
                                 ecb.AddComponent(startEntity, new SoulRequest
                                 {
                                     TargetPool = pool,
-                                    DropAmount = lavaFlood.ValueRO.GetSoulUIData,
+                                    DropAmount = lavaFlood.ValueRO.DropAmount,
                                     StartTransform = new SoulTransform
                                     {
                                         Position = ipos,
@@ -126,7 +126,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
                                     {
                                         StringList = new NativeList<ControllPoint>(Allocator.Persistent),
                                         IterStep = 3.0f,                                                        // 模拟旧版的等待与散射效果
-                                        RandomRangeYZ = lavaFlood.ValueRO.RandomYZRange,
+                                        RandomRangeYZ = lavaFlood.ValueRO.RandomRangeYZ,
                                         RandomRangeY = lavaFlood.ValueRO.RandomRangeY,                          // 火山灰Y轴延长
                                         SpiralData_SinConfig = lavaFlood.ValueRO.SpiralData,                    // 火山灰螺旋参数,
                                         RisingStep = lavaFlood.ValueRO.RisingStep                               // 火山灰Y轴上浮步长
@@ -135,8 +135,8 @@ public partial class LavaFloodDisasterSystem : SystemBase
                                 
                                 // 灵魂收集中心处理灵魂搜集
                                 var splitBufferIndex = lavaFlood.ValueRO.SoulNumber;
-                                var bodyPartCount = playerData.ValueRO.SoulGroup < soulBuffer.Length ? soulBuffer[playerData.ValueRO.SoulGroup].Part.Length : 0;
-                                for (int k = splitBufferIndex + 1; k < bodyPartCount; k++)
+                                var soulPartCount = playerData.ValueRO.SoulGroup < soulBuffer.Length ? soulBuffer[playerData.ValueRO.SoulGroup].Part.Length : 0;
+                                for (int k = splitBufferIndex + 1; k < soulPartCount; k++)
                                 {
                                     if (soulBuffer[playerData.ValueRO.SoulGroup].Part[k].SoulEntity != Entity.Null) 
                                     {
@@ -147,7 +147,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
                                             Duration = lavaFlood.ValueRO.SplitTimer,
                                             ActualDuration = lavaFlood.ValueRO.SplitTimer,
                                             SpiralData = lavaFlood.ValueRO.SpiralData,                              // 才是真正的混沌参数来源
-                                            sender = sender
+                                            Random = random
                                         });
                                         soulBuffer.ElementAt(playerData.ValueRO.SoulGroup).Part[k] = new SoulPart
                                         {
@@ -160,7 +160,7 @@ public partial class LavaFloodDisasterSystem : SystemBase
                                 // 血量结算
                                 state.EntityManager.SetComponentData(playerEntity, new Player
                                 {
-                                    Hp = math.max(playerData.ValueRO.Hp - _damage, 0),
+                                    Hp = math.max(playerData.ValueRO.Hp - damage, 0),
                                     Cancer = playerData.ValueRO.Cancer,
                                     AttackSoulProgress = playerData.ValueRO.AttackSoulProgress,
                                     CancerSoulProgress = playerData.ValueRO.CancerSoulProgress,
