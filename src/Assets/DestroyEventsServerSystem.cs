@@ -15,16 +15,16 @@ public partial class DestroyEventsServerSystem : SystemBase
     [BurstCompile]
     protected override void OnUpdate()
     {
-        var ecbsystem = new EntityCommandBuffer(Allocator.Temp);
+        var ecb = new EntityCommandBuffer(Allocator.Temp);
         var time = SystemAPI.Time.ElapsedTime;
         foreach ((var destroyComponent, var entity) in SystemAPI.Query<RefRO<EventDestroyAt>>().WithEntityAccess())
         {
             if (time >= destroyComponent.ValueRO.TimeToDestroyAt)
             {
-                ecbsystem.DestroyEntity(entity);
+                ecb.DestroyEntity(entity);
             }
         }
-        ecbsystem.Playback(EntityManager);
-        ecbsystem.Dispose();
+        ecb.Playback(EntityManager);
+        ecb.Dispose();
     }
 }

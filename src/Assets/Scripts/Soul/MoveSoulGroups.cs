@@ -33,11 +33,11 @@ public partial struct MoveSoulGroups : ISystem
     public void OnUpdate(ref SystemState state)
     {
         var entityArray = _query.ToEntityArray(Allocator.Temp);
-        var hashMap = new NativeHashMap<Entity, float3>(entityArray.Length, Allocator.TempJob);
+        var soulGroupTargetPositions = new NativeHashMap<Entity, float3>(entityArray.Length, Allocator.TempJob);
 
         entityArray.Dispose();
 
-        foreach ((RefRO<SoulGroupTarget> soulGroupTarget, Entity soulEntity) in 
+        foreach ((RefRO<SoulGroupTarget> soulGroupTarget, Entity soulGroupEntity) in 
                  SystemAPI.Query<RefRO<SoulGroupTarget>>().WithEntityAccess())
         {
             Entity targetEntity = soulGroupTarget.ValueRO.MyTarget;
@@ -46,11 +46,11 @@ public partial struct MoveSoulGroups : ISystem
             {
                 float3 targetpos = SystemAPI.GetComponent<LocalTransform>(targetEntity).Position;
                 targetpos.y += _groupHeightOffset;
-                hashMap.Add(soulEntity, targetpos);
+                soulGroupTargetPositions.Add(soulGroupEntity, targetpos);
             }
             else
             {
-                hashMap.Add(soulEntity, SystemAPI.GetComponent<LocalTransform>(soulEntity).Position);
+                soulGroupTargetPositions.Add(soulGroupEntity, SystemAPI.GetComponent<LocalTransform>(soulGroupEntity).Position);
             }
         }
 
@@ -59,7 +59,7 @@ public partial struct MoveSoulGroups : ISystem
         state.Dependency = new MoveSoulGroupJob
             {
                 Ecb = ecb.AsParallelWriter(),
-                SoulGroupTargetPositions = hashMap
+                SoulGroupTargetPositions = soulGroupTargetPositions
             }
             .ScheduleParallel(state.Dependency);
 
@@ -69,7 +69,7 @@ public partial struct MoveSoulGroups : ISystem
 
         ecb.Dispose();
         
-        hashMap.Dispose();
+        soulGroupTargetPositions.Dispose();
     }
 }
 

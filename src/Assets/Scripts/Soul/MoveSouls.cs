@@ -35,18 +35,18 @@ public partial class MoveSouls : SystemBase
             soulPositions.Add(item, SystemAPI.GetComponentRO<Unity.Transforms.LocalTransform>(item).ValueRO.Position);
         }
         _lookup.Update(this);
-        EntityCommandBuffer E = new EntityCommandBuffer(Allocator.TempJob);
+        EntityCommandBuffer ecb = new EntityCommandBuffer(Allocator.TempJob);
         Dependency = new MoveSoulJob
         {
-            Ecb = E.AsParallelWriter(),
+            Ecb = ecb.AsParallelWriter(),
             SoulBufferLookup = _lookup,
             GroupPositions = groupPositions,
             SoulPositions = soulPositions,
             DeltaTime = SystemAPI.Time.DeltaTime
         }.ScheduleParallel(Dependency);
         CompleteDependency();
-        E.Playback(EntityManager);
-        E.Dispose();
+        ecb.Playback(EntityManager);
+        ecb.Dispose();
         groupPositions.Dispose();
         soulPositions.Dispose();
         groupEntities.Dispose();
@@ -73,7 +73,6 @@ public partial struct MoveSoulJob : IJobEntity
         facingComponent.FacingDirection = Vector3.RotateTowards(facingComponent.FacingDirection, normalizesafe(groupPosition - transform.Position), 0.085f, 1000);
 
         SoulBufferLookup.TryGetBuffer(groupEntity, out DynamicBuffer<SoulBufferElement> souls);
-        NativeArray<SoulBufferElement> array = souls.ToNativeArray(Allocator.Temp);
         foreach (var item in souls)
         {
             if (item.Soul != entity && !SoulPositions[item.Soul].Equals(transform.Position))
@@ -83,7 +82,7 @@ public partial struct MoveSoulJob : IJobEntity
                 float3 SoulToSoul = normalize(otherPosition - transform.Position);
                 float Distance = distance(transform.Position, otherPosition);
 
-                facingComponent.FacingDirection = Vector3.RotateTowards(facingComponent.FacingDirection,SoulToSoul,-(0.007f / array.Length)/(Distance / 3), 1000);
+                facingComponent.FacingDirection = Vector3.RotateTowards(facingComponent.FacingDirection,SoulToSoul,-(0.007f / souls.Length)/(Distance / 3), 1000);
 
                 SeperationDirection -= (SoulToSoul * (soul.SeparationForce / Distance));
             }

@@ -40,15 +40,15 @@ public partial class SpawnSoulsClientSystem : SystemBase
                 position += new float3(Random.Range(-_spawnPosRandomisation, _spawnPosRandomisation),
                     Random.Range(-_spawnPosRandomisation, _spawnPosRandomisation),
                     Random.Range(-_spawnPosRandomisation, _spawnPosRandomisation));
-                var testNetworkSpawn = EntityManager.Instantiate(
+                var soul = EntityManager.Instantiate(
                 
                     SystemAPI.GetSingleton<EntitySpawnerPrefabs>()
                         .SoulPrefabEntity
 
                 );
 
-                ecb.SetName(testNetworkSpawn, "Soul");
-                ecb.SetComponent(testNetworkSpawn, new LocalTransform
+                ecb.SetName(soul, "Soul");
+                ecb.SetComponent(soul, new LocalTransform
                 {
                     Position = position,
                     Scale = 1,
@@ -56,14 +56,14 @@ public partial class SpawnSoulsClientSystem : SystemBase
                 });
 
 
-                ecb.AddComponent(testNetworkSpawn,
+                ecb.AddComponent(soul,
                     new SoulGroupMember
                     {
                         MyGroup = soulSpawnData.SoulGroupToSpawnTo
                     });
 
                 ecb.AppendToBuffer(soulSpawnData.SoulGroupToSpawnTo,
-                    new SoulBufferElement { Soul = testNetworkSpawn });
+                    new SoulBufferElement { Soul = soul });
             }
         }
 
@@ -72,12 +72,10 @@ public partial class SpawnSoulsClientSystem : SystemBase
                  SystemAPI.Query<RefRO<ReceiveRpcCommandRequest>, RefRO<SpawnSoulsRequestRPC>>()
                      .WithEntityAccess())
         {
-            foreach (var (ghost, entity) in SystemAPI.Query<RefRO<GhostInstance>>().WithEntityAccess())
+            foreach (var (ghost, groupInQuestion) in SystemAPI.Query<RefRO<GhostInstance>>().WithEntityAccess())
             {
                 if (ghost.ValueRO.ghostId == request.ValueRO.GroupID)
                 {
-                    Entity groupInQuestion = entity;
-
                     if (!EntityManager.HasBuffer<SoulBufferElement>(groupInQuestion))
                     {
                         ecb.AddBuffer<SoulBufferElement>(groupInQuestion);

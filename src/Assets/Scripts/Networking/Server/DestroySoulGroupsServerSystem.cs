@@ -23,20 +23,20 @@ public partial class DestroySoulGroupsServerSystem : SystemBase
         EntityCommandBuffer entityCommandBuffer = new EntityCommandBuffer(Unity.Collections.Allocator.Temp);
         double CurrentTime = SystemAPI.Time.ElapsedTime;
 
-        foreach ((RefRW<DestroySoulGroup> DestroyGroupRPC, RefRO<GhostInstance> GhostInstance, Entity entity) in SystemAPI.Query<RefRW<DestroySoulGroup>, RefRO<GhostInstance>>().WithEntityAccess())
+        foreach ((RefRW<DestroySoulGroup> destroySoulGroup, RefRO<GhostInstance> GhostInstance, Entity entity) in SystemAPI.Query<RefRW<DestroySoulGroup>, RefRO<GhostInstance>>().WithEntityAccess())
         {
             //Destroy soul group first since server may have set all connections to null
-            if (CurrentTime >= DestroyGroupRPC.ValueRO.TimeToDestroyAt + 1 && DestroyGroupRPC.ValueRO.SoulsDestroyed)
+            if (CurrentTime >= destroySoulGroup.ValueRO.TimeToDestroyAt + 1 && destroySoulGroup.ValueRO.SoulsDestroyed)
             {
                 entityCommandBuffer.DestroyEntity(entity);
             }
             //Check after a delay if server didnt destroy event already
-            else if (CurrentTime >= DestroyGroupRPC.ValueRO.TimeToDestroyAt && !DestroyGroupRPC.ValueRO.SoulsDestroyed)
+            else if (CurrentTime >= destroySoulGroup.ValueRO.TimeToDestroyAt && !destroySoulGroup.ValueRO.SoulsDestroyed)
             {
-                Entity ge = entityCommandBuffer.CreateEntity();
-                entityCommandBuffer.AddComponent<DestroySoulGroupRequestRPC>(ge, new DestroySoulGroupRequestRPC { GroupToDestroyID = GhostInstance.ValueRO.ghostId });
-                entityCommandBuffer.AddComponent<SendRpcCommandRequest>(ge);
-                DestroyGroupRPC.ValueRW.SoulsDestroyed = true;
+                Entity rpcEntity = entityCommandBuffer.CreateEntity();
+                entityCommandBuffer.AddComponent<DestroySoulGroupRequestRPC>(rpcEntity, new DestroySoulGroupRequestRPC { GroupToDestroyID = GhostInstance.ValueRO.ghostId });
+                entityCommandBuffer.AddComponent<SendRpcCommandRequest>(rpcEntity);
+                destroySoulGroup.ValueRW.SoulsDestroyed = true;
             }
 
         }

@@ -49,14 +49,14 @@ public partial class InitialiseSoulGroupServerSystem : SystemBase
         {
             var localToWorld = SystemAPI.GetComponent<LocalToWorld>(entity);
             float3 pos = localToWorld.Position;
-            var spawnerEntity = ecb.Instantiate(SystemAPI.GetSingleton<EntitySpawnerPrefabs>().SoulGroupPrefabEntity);
-            ecb.SetComponent(spawnerEntity, new LocalTransform
+            var soulGroupEntity = ecb.Instantiate(SystemAPI.GetSingleton<EntitySpawnerPrefabs>().SoulGroupPrefabEntity);
+            ecb.SetComponent(soulGroupEntity, new LocalTransform
             {
                 Position = pos,
                 Scale = 1f,
                 Rotation = quaternion.identity
             });
-            ecb.AddComponent(spawnerEntity, new SoulGroupInitialise { SoulAmount = soulGroupInit.ValueRO.SoulAmount, TimeLastsForSeconds = soulGroupInit.ValueRO.TimeLastsForSeconds }); ;
+            ecb.AddComponent(soulGroupEntity, new SoulGroupInitialise { SoulAmount = soulGroupInit.ValueRO.SoulAmount, TimeLastsForSeconds = soulGroupInit.ValueRO.TimeLastsForSeconds });
             ecb.RemoveComponent<SoulGroupInitialise>(entity);
         }
 

@@ -21,15 +21,15 @@ public partial class DepositSoulsClientSystem : SystemBase
 
         var playerEntities = SystemAPI.QueryBuilder().WithAll<PlayerData>().Build().ToEntityArray(Allocator.Temp);
 
-        foreach (var (receiveRpcCommandRequest, worldEvent, rpcEntity) in SystemAPI
+        foreach (var (receiveRpcCommandRequest, depositRequest, rpcEntity) in SystemAPI
                      .Query<RefRO<ReceiveRpcCommandRequest>, RefRO<DepositSoulsRequestRPC>>()
                      .WithEntityAccess())
         {   
             foreach (var player in playerEntities)
             {
-                if (SystemAPI.GetComponent<PlayerData>(player).PlayerNumber == worldEvent.ValueRO.PlayerNumber)
+                if (SystemAPI.GetComponent<PlayerData>(player).PlayerNumber == depositRequest.ValueRO.PlayerNumber)
                 {
-                    DepositSouls(player, worldEvent.ValueRO.PlayerNumber ,ecb);
+                    DepositSouls(player, depositRequest.ValueRO.PlayerNumber ,ecb);
                 }
             }
             ecb.DestroyEntity(rpcEntity);
@@ -45,9 +45,9 @@ public partial class DepositSoulsClientSystem : SystemBase
         var soulBuffer = SystemAPI.GetBuffer<SoulBufferElement>(SystemAPI.GetComponent<PlayerSoulGroup>(player).MySoulGroup);
         
         int soulCount = 0;
-        foreach (var Soul in soulBuffer)
+        foreach (var soul in soulBuffer)
         {
-            ecb.DestroyEntity(Soul.Soul);
+            ecb.DestroyEntity(soul.Soul);
             soulCount++;
         }
         soulBuffer.Clear();

@@ -93,18 +93,16 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
 
             Entity jumpTo = data.SoulGroupToMoveTo;
             Entity jumpFrom = data.SoulGroupToMoveFrom;
-            DynamicBuffer<SoulBufferElement> what = GetBuffer<SoulBufferElement>(jumpFrom);
-
-            NativeArray<SoulBufferElement> arr = what.ToNativeArray(Allocator.Temp);
+            NativeArray<SoulBufferElement> arr = GetBuffer<SoulBufferElement>(jumpFrom).ToNativeArray(Allocator.Temp);
             data.AmountOfSoulsToMove = math.min(data.AmountOfSoulsToMove, arr.Length);
 
-            NativeArray<Entity> died = new(arr.Length, Allocator.Temp);
+            NativeArray<Entity> movedSouls = new(arr.Length, Allocator.Temp);
 
             for (int i = 0; i < data.AmountOfSoulsToMove; i++)
             {
                 Entity childToMove = arr[i].Soul;
 
-                died[i] = childToMove;
+                movedSouls[i] = childToMove;
                 ecb.AppendToBuffer(jumpTo, new SoulBufferElement { Soul = childToMove });
 
                 SetComponent(childToMove, new SoulGroupMember { MyGroup = jumpTo });
@@ -113,18 +111,18 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
 
             }
 
-            NativeList<Entity> mergeTo = new(Allocator.Temp);
+            NativeList<Entity> remainingSouls = new(Allocator.Temp);
             foreach (var item in arr)
             {
-                if (!died.Contains(item.Soul))
+                if (!movedSouls.Contains(item.Soul))
                 {
-                    mergeTo.Add(item.Soul);
+                    remainingSouls.Add(item.Soul);
                 }
             }
 
             arr.Dispose();
 
-            if (mergeTo.Length == 0 && GetComponent<SoulGroupTarget>(jumpFrom).MyTarget == Entity.Null)
+            if (remainingSouls.Length == 0 && GetComponent<SoulGroupTarget>(jumpFrom).MyTarget == Entity.Null)
             {
                 DestroySoulGroup(jumpFrom, ecb);
             }
@@ -134,7 +132,7 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
 
                 buffer.Clear();
 
-                foreach (var item in mergeTo)
+                foreach (var item in remainingSouls)
                 {
                     ecb.AppendToBuffer(jumpFrom, new SoulBufferElement { Soul = item });
                 }
@@ -148,25 +146,25 @@ public partial class ChangeSoulGroupClientSystem : SystemBase
 
             if (GetComponent<SoulGroupTarget>(jumpFrom).MyTarget != Entity.Null && HasComponent<GhostOwnerIsLocal>(GetComponent<SoulGroupTarget>(jumpFrom).MyTarget))
             {
-                UIManager.Instance.SetSoulCount(mergeTo.Length);
+                UIManager.Instance.SetSoulCount(remainingSouls.Length);
             }
-            mergeTo.Dispose();
-            died.Dispose();
+            remainingSouls.Dispose();
+            movedSouls.Dispose();
         }
 
         foreach (var (changeSoulGroupRPC, receive,entity) in SystemAPI.Query<RefRO<ChangeSoulGroupRequestRPC>, RefRO<ReceiveRpcCommandRequest>>().WithEntityAccess())
         {
             Entity jumpTo = Entity.Null;
             Entity jumpFrom = Entity.Null;
-            foreach (var (sG, e) in SystemAPI.Query<RefRO<GhostInstance>>().WithEntityAccess())
+            foreach (var (ghost, ghostEntity) in SystemAPI.Query<RefRO<GhostInstance>>().WithEntityAccess())
             {
-                if (sG.ValueRO.ghostId == changeSoulGroupRPC.ValueRO.GroupIDTo)
+                if (ghost.ValueRO.ghostId == changeSoulGroupRPC.ValueRO.GroupIDTo)
                 {
-                    jumpTo = e;
+                    jumpTo = ghostEntity;
                 }
-                else if (sG.ValueRO.ghostId == changeSoulGroupRPC.ValueRO.GroupIDFrom)
+                else if (ghost.ValueRO.ghostId == changeSoulGroupRPC.ValueRO.GroupIDFrom)
                 {
-                    jumpFrom = e;
+                    jumpFrom = ghostEntity;
                 }
             }
 
