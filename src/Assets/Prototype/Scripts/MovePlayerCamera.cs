@@ -28,14 +28,14 @@ public partial class MovePlayerCamera : SystemBase
                      RefRW<LocalTransform>>())
         {
             transform.ValueRW.Rotation = GetComponent<ClientPlayerInput>(target.ValueRO.Target).ClientCameraRotation;
-            var positionRW = GetComponent<LocalTransform>(target.ValueRO.Target).Position + new float3(0f, 0.3f, 0f);
-            if (float.IsNaN(positionRW.x) || float.IsNaN(positionRW.y) || float.IsNaN(positionRW.z))
+            var targetPosition = GetComponent<LocalTransform>(target.ValueRO.Target).Position + new float3(0f, 0.3f, 0f);
+            if (float.IsNaN(targetPosition.x) || float.IsNaN(targetPosition.y) || float.IsNaN(targetPosition.z))
             {
                 transform.ValueRW.Position = float3.zero;
             }
             else
             {
-                transform.ValueRW.Position = positionRW;
+                transform.ValueRW.Position = targetPosition;
             }
         }
     }

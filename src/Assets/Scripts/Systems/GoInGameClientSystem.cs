@@ -24,12 +24,10 @@ partial struct GoInGameClientSystem : ISystem
         {
             ecb.AddComponent<NetworkStreamInGame>(entity);
             Entity rpcEntity = ecb.CreateEntity();
-            var goInGameRequestRPCs = new GoInGameRequestRPC
+            ecb.AddComponent(rpcEntity, new GoInGameRequestRPC
             {
                 PlayerAbility = SystemAPI.GetSingleton<PlayerDataFromLobby>().PlayerAbility
-            };
-
-            ecb.AddComponent(rpcEntity, goInGameRequestRPCs);
+            });
             ecb.AddComponent<SendRpcCommandRequest>(rpcEntity);
 
             ecb.DestroyEntity(SystemAPI.GetSingletonEntity<PlayerDataFromLobby>());
@@ -37,13 +35,11 @@ partial struct GoInGameClientSystem : ISystem
             // start battle handling
             Entity announcement = ecb.CreateEntity();
 
-            PlayAnnouncementAt playAnnouncementAt = new PlayAnnouncementAt
+            ecb.AddComponent(announcement, new PlayAnnouncementAt
             {
-                AnnouncementToPlay = (FixedString32Bytes)"It's time to RUMBLE!",
+                AnnouncementToPlay = "It's time to RUMBLE!",
                 TimeToPlayAt = 8
-            };
-
-            ecb.AddComponent(announcement, playAnnouncementAt);
+            });
         }
 
         ecb.Playback(state.EntityManager);

@@ -97,9 +97,9 @@ public partial class MeteorShowerDisasterSystem : SystemBase
             }
         }
         
-        foreach (var meteorSpawnPosition in meteorSpawnPositionKeysToRemove)
+        foreach (var meteorSpawnTime in meteorSpawnPositionKeysToRemove)
         {
-            _upcomingMeteorSpawns.Remove(meteorSpawnPosition);
+            _upcomingMeteorSpawns.Remove(meteorSpawnTime);
         }
         
         meteorSpawnPositionKeysToRemove.Dispose();

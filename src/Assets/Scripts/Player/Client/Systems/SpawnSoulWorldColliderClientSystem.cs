@@ -19,20 +19,20 @@ public partial class SpawnSoulWorldColliderClientSystem : SystemBase {
   protected override void OnUpdate() {
     var ecb = new EntityCommandBuffer(Allocator.TempJob);
 
-    var playerWorldCollider = SystemAPI.GetSingleton<EntitySpawnerPrefabs>().PlayerColliderPrefabEntity;
+    var playerColliderPrefab = SystemAPI.GetSingleton<EntitySpawnerPrefabs>().PlayerColliderPrefabEntity;
 
     foreach ((var playerRO, var playerEntity) in SystemAPI
                .Query<RefRO<Player>>()
                .WithEntityAccess()
                .WithAll<GhostOwnerIsLocal>()
                .WithNone<SoulWorldCollider>()) {
-      var playerEntityMainWorld = ecb.Instantiate(playerWorldCollider);
-      ecb.SetName(playerEntityMainWorld, "Player Collider");
+      var colliderEntity = ecb.Instantiate(playerColliderPrefab);
+      ecb.SetName(colliderEntity, "Player Collider");
 
       ecb.AddComponent(playerEntity, new SoulWorldCollider{
-        ColliderEntity = playerEntityMainWorld,
+        ColliderEntity = colliderEntity,
       });
-      ecb.AddComponent(playerEntityMainWorld, new PlayerCollider {
+      ecb.AddComponent(colliderEntity, new PlayerCollider {
         FollowTarget = playerEntity,
       });
 

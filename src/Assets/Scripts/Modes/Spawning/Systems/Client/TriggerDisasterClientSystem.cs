@@ -47,10 +47,9 @@ public partial class TriggerDisasterClientSystem : SystemBase
     protected override void OnUpdate()
     {
         EntityCommandBuffer ecb = new EntityCommandBuffer(Allocator.Temp);
-        foreach (var (receiveRpcCommandRequestSrc, startDisasterRequestRpcCommand, entity) in
+        foreach (var (receiveRpcCommandRequestSrc, startDisasterRequestRpcCommand, rpcEntity) in
                  SystemAPI.Query<RefRO<ReceiveRpcCommandRequest>, RefRO<StartDisasterRequestRPC>>().WithEntityAccess())
         {
-            Entity rpcEntity = entity;
             Entity disasterPrefab = GetDisasterPrefab(startDisasterRequestRpcCommand.ValueRO.DisasterType);
 
             if (disasterPrefab == Entity.Null)
@@ -87,9 +86,8 @@ public partial class TriggerDisasterClientSystem : SystemBase
 
         foreach (var (playFightMusicAt, entity) in SystemAPI.Query<RefRO<PlayFightMusicAt>>().WithEntityAccess())
         {
-            Entity rpcEntity = entity;
             Debug.Log($"PlayFightMusicAt called at {playFightMusicAt.ValueRO.Position}");
-            ecb.DestroyEntity(rpcEntity);
+            ecb.DestroyEntity(entity);
         }
 
         ecb.Playback(EntityManager);
